@@ -1,0 +1,3 @@
+using System.Windows.Forms;
+using Microsoft.Win32;
+using Brarelor.WELVALIX;

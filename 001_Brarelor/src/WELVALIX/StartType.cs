@@ -1,0 +1,12 @@
+namespace Brarelor.WELVALIX
+{
+	/// <summary>
+	/// Race start procedure.
+	/// </summary>
+	public enum StartType
+	{
+		Standing,
+		Rolling,
+		Unknown
+	}
+}

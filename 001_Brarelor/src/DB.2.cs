@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 using System.Drawing;
+using Brarelor.WELVALIX;
 
 namespace Brarelor
 {
@@ -12,6 +13,8 @@ namespace Brarelor
 	/// </summary>
 	public static class DB
 	{
+		// Set first: championship, filteredChampionship and options read it as they are built.
+		internal static string rootDirectory = Path.GetDirectoryName(Application.ExecutablePath);
 		internal static Championship championship = new Championship();
 		internal static Championship filteredChampionship = new Championship();
 		internal static List<TrackItem> trackList = new List<TrackItem>();
@@ -24,7 +27,6 @@ namespace Brarelor
 		internal static Color[] alternateRowColors = new Color[]{Color.White, Color.WhiteSmoke};
 		internal static Options options = Options.LoadOptions();
 		internal static List<string> gamesPaths = new List<string>();
-		internal static string rootDirectory = Path.GetDirectoryName(Application.ExecutablePath);
 		internal static string STRING_LapLabelCut = "Cut";
 		internal static string STRING_LapLabelPit = "Pit";
 		/// <summary>

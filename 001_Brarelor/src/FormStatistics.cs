@@ -9,6 +9,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.IO;
+using Brarelor.WELVALIX;
 namespace Brarelor
 {
     class FormStatistics : Form

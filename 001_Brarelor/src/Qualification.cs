@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Drawing.Text;
+using Brarelor.WELVALIX;
 
 namespace Brarelor {
     /// <summary>

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Text.RegularExpressions;
+using Brarelor.WELVALIX;
 
 namespace Brarelor
 {

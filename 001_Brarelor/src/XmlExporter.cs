@@ -5,6 +5,7 @@ using System.Globalization;
 using System.IO;
 using System.Windows.Forms;
 using System.Xml;
+using Brarelor.WELVALIX;
 
 namespace Brarelor {
     class XmlExporter : ReportPlugin {
@@ -186,7 +187,7 @@ namespace Brarelor {
                 xml.WriteElementString("Laps", "" + competitor.raceLapsCount);
                 // Race duration is filled in only for competitors with Finished status. Otherwise
                 // the element is empty.
-                xml.WriteElementString("RaceDuration", "" + (competitor.FinishStatus == Competitor.Status.Finished
+                xml.WriteElementString("RaceDuration", "" + (competitor.FinishStatus == FinishStatus.Finished
                     ? "" + competitor.raceDuration.ToString(CultureInfo.InvariantCulture)
                     : ""));
                 

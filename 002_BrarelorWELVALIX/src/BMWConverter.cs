@@ -605,7 +605,7 @@ namespace Brarelor.WELVALIX
                         // unchanged.
                         if (!nicks.Contains(driver.name))
                         {
-                            driver.humanity = Humanity.AI;
+                            driver.humanity = Humanity.Bot;
                         }
                         else
                         {
@@ -637,7 +637,7 @@ namespace Brarelor.WELVALIX
                 Competitor competitor = new Competitor(grandPrix);
                 competitor.driver = driver;
                 competitor.didFinish = false;
-                competitor.FinishStatus = FinishStatus.DidNotFinish;
+                competitor.FinishStatus = FinishStatus.DNF;
                 grandPrix.competitorItems.Add(competitor);
 
                 string displayCarName;
@@ -1141,7 +1141,7 @@ namespace Brarelor.WELVALIX
                     {
                         if (!nicks.Contains(driver.name))
                         {
-                            driver.humanity = Humanity.AI;
+                            driver.humanity = Humanity.Bot;
                         }
                         else
                         {
@@ -1236,31 +1236,31 @@ namespace Brarelor.WELVALIX
                     switch (disqReason)
                     {
                         case "0":
-                            competitor.FinishStatus = FinishStatus.DidNotFinish;
+                            competitor.FinishStatus = FinishStatus.DNF;
                             break;
                         case "1":
                             competitor.FinishStatus = FinishStatus.Collision;
                             break;
                         case "2":
-                            competitor.FinishStatus = FinishStatus.EngineFailure;
+                            competitor.FinishStatus = FinishStatus.Engine;
                             break;
                         case "3":
-                            competitor.FinishStatus = FinishStatus.ElectronicFailure;
+                            competitor.FinishStatus = FinishStatus.Electronics;
                             break;
                         case "4":
-                            competitor.FinishStatus = FinishStatus.SuspensionFailure;
+                            competitor.FinishStatus = FinishStatus.Suspension;
                             break;
                         case "5":
                             competitor.FinishStatus = FinishStatus.StabilityControlFailure;
                             break;
                         case "6":
-                            competitor.FinishStatus = FinishStatus.GearboxFailure;
+                            competitor.FinishStatus = FinishStatus.Gearbox;
                             break;
                         case "7":
                             competitor.FinishStatus = FinishStatus.CoolingFailure;
                             break;
                         case "8":
-                            competitor.FinishStatus = FinishStatus.FuelFailure;
+                            competitor.FinishStatus = FinishStatus.Fuel;
                             break;
                         case "9":
                             competitor.FinishStatus = FinishStatus.MechanicalFailure;
@@ -1274,7 +1274,7 @@ namespace Brarelor.WELVALIX
                 else if (time == "DQ")
                 {
                     competitor.didFinish = false;
-                    competitor.FinishStatus = FinishStatus.Disqualified;
+                    competitor.FinishStatus = FinishStatus.DQ;
                 }
                 else
                 {
@@ -1282,7 +1282,7 @@ namespace Brarelor.WELVALIX
                     // counts as a finisher.
                     competitor.raceDuration = Race.RaceTimeStringToDouble(time);
                     competitor.didFinish = true;
-                    competitor.FinishStatus = FinishStatus.Normal;
+                    competitor.FinishStatus = FinishStatus.Finished;
                 }
             }
             sr.Close();

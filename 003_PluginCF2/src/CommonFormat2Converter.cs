@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Globalization;
+using Brarelor;
 using Brarelor.WELVALIX;
 
 using System.Xml;
@@ -148,7 +149,7 @@ namespace Plugin_CF2
                 competitor.carNumber = carNumber;
 
                 // Status text is matched in lower case; any unlisted value, including an empty
-                // one, becomes NoFinalResult.
+                // one, becomes Unknown.
                 switch (finishStatusStr.ToLower())
                 {
                     case "finished":
@@ -156,31 +157,31 @@ namespace Plugin_CF2
                         break;
 
                     case "dq":
-                        competitor.FinishStatus = FinishStatus.DisqualifiedRetired;
+                        competitor.FinishStatus = FinishStatus.DQ;
                         break;
 
                     case "dnf":
-                        competitor.FinishStatus = FinishStatus.NonDisqualifiedRetired;
+                        competitor.FinishStatus = FinishStatus.DNF;
                         break;
 
                     case "engine":
-                        competitor.FinishStatus = FinishStatus.MechanicalFailureEngine;
+                        competitor.FinishStatus = FinishStatus.Engine;
                         break;
 
                     case "gearbox":
-                        competitor.FinishStatus = FinishStatus.MechanicalFailureGearbox;
+                        competitor.FinishStatus = FinishStatus.Gearbox;
                         break;
 
                     case "clutch":
-                        competitor.FinishStatus = FinishStatus.MechanicalFailureClutch;
+                        competitor.FinishStatus = FinishStatus.Clutch;
                         break;
 
                     case "suspension":
-                        competitor.FinishStatus = FinishStatus.MechanicalFailureSuspension;
+                        competitor.FinishStatus = FinishStatus.Suspension;
                         break;
 
                     case "breaks":
-                        competitor.FinishStatus = FinishStatus.MechanicalFailureBreaks;
+                        competitor.FinishStatus = FinishStatus.Breaks;
                         break;
 
                     case "collision":
@@ -192,15 +193,15 @@ namespace Plugin_CF2
                         break;
 
                     case "electronics":
-                        competitor.FinishStatus = FinishStatus.MechanicalFailureElectronics;
+                        competitor.FinishStatus = FinishStatus.Electronics;
                         break;
 
                     case "fuel":
-                        competitor.FinishStatus = FinishStatus.MechanicalFailureFuelSystem;
+                        competitor.FinishStatus = FinishStatus.Fuel;
                         break;
 
                     default:
-                        competitor.FinishStatus = FinishStatus.NoFinalResult;
+                        competitor.FinishStatus = FinishStatus.Unknown;
                         break;
                 }
 
@@ -254,6 +255,40 @@ namespace Plugin_CF2
             }
 
         }
+
+        private void ParseRace(XmlNode xml)
+        {
+            grandPrix.race = new Race(grandPrix);
+
+            XmlNode node = xml.SelectSingleNode("/EventLog/Races/Race");
+            string startDateTimeStr = node["DateTime"].InnerText;
+            grandPrix.race.start = DateTime.Parse(startDateTimeStr);
+
+
+            // Race laps refer to competitors by index, as qualification laps do, and come in lap
+            // order for each competitor.
+            foreach (XmlNode child in node["Laps"].ChildNodes)
+            {
+                string competitorStr = child.Attributes["competitor"].InnerText;
+                int competitorIndex = int.Parse(competitorStr);
+                string startTimeStr = child.Attributes["start"].InnerText;
+                string lapTimeStr = child.InnerText;
+                double startTime = double.Parse(startTimeStr, CultureInfo.InvariantCulture);
+                double lapTime = double.Parse(lapTimeStr, CultureInfo.InvariantCulture);
+
+                Lap lap = new Lap(grandPrix[competitorIndex]);
+                grandPrix[competitorIndex].raceLapItems.Add(lap);
+
+                lap.startTime = startTime;
+                lap.time = lapTime;
+                // The flags are written as "1" or "0".
+                lap.pit = child.Attributes["pitstop"].InnerText == "1";
+                lap.calculated = child.Attributes["calculated"].InnerText == "1";
+                lap.accurate = child.Attributes["accurate"].InnerText == "1";
+                lap.cut = child.Attributes["cut"].InnerText == "1";
+            }
+
+        }
         
         private void ParseGrandPrix(XmlNode xml)
         {
@@ -265,6 +300,8 @@ namespace Plugin_CF2
                // Qualification laps refer to competitors by index into grandPrix, so competitors
                // must already be parsed and added in file order before this runs.
                ParseQualification(xml);
+
+               ParseRace(xml);
 
         }
     }

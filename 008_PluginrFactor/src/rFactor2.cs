@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Xml;
+using Brarelor;
 using Brarelor.WELVALIX;
 
 namespace Plugin_rFactor
@@ -187,7 +188,7 @@ namespace Plugin_rFactor
                 try
                 {
                     raceDuration = driverNode["FinishTime"].InnerText;
-                    competitor.FinishStatus = FinishStatus.FINISHED;
+                    competitor.FinishStatus = FinishStatus.Finished;
                     competitor.didFinish = true;
                 }
                 catch
@@ -200,7 +201,7 @@ namespace Plugin_rFactor
                     String finishStatus = driverNode["FinishStatus"].InnerText;
                     if (finishStatus == "DQ")
                     {
-                        competitor.FinishStatus = FinishStatus.DISQUALIFIED;
+                        competitor.FinishStatus = FinishStatus.DQ;
                         competitor.FinishStatusString = "DQ";
                     }
                     else
@@ -208,14 +209,14 @@ namespace Plugin_rFactor
                         try
                         {
                             // When a DNF reason is present, only the status string is set from it.
-                            // The status enum is set to NOT_FINISHED only when the reason is
+                            // The status enum is set to DNF only when the reason is
                             // missing.
                             string dnfReason = driverNode["DNFReason"].InnerText;
                             competitor.FinishStatusString = dnfReason;
                         }
                         catch
                         {
-                            competitor.FinishStatus = FinishStatus.NOT_FINISHED;
+                            competitor.FinishStatus = FinishStatus.DNF;
                         }
                     }
                 }
@@ -266,7 +267,7 @@ namespace Plugin_rFactor
                 competitor.didFinish = false;
                 // A qualification-only event has no race result, so every driver counts as not
                 // finished.
-                competitor.FinishStatus = FinishStatus.NOT_FINISHED;
+                competitor.FinishStatus = FinishStatus.DNF;
 
                 List<Lap> qualLaps = GetQualificationLaps(driverNode, competitor);
                 competitor.qualLapItems = qualLaps;
@@ -405,7 +406,7 @@ namespace Plugin_rFactor
             gp.track = track;
             // Only "Multiplayer" sessions count as championship races. Any other setting is
             // recorded as a test day.
-            gp.type = (session == "Multiplayer" ? EventType.RACE : EventType.TEST_DAY);
+            gp.type = (session == "Multiplayer" ? EventType.Race : EventType.TestDay);
         }
 
         private static XmlDocument GetXMLDocument(string filename)

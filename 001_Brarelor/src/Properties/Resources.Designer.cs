@@ -119,6 +119,16 @@ namespace Brarelor.Properties {
         /// <summary>
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
+        internal static System.Drawing.Bitmap Flag_blackHS {
+            get {
+                object obj = ResourceManager.GetObject("Flag_blackHS", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
         internal static System.Drawing.Bitmap Flag_redHS {
             get {
                 object obj = ResourceManager.GetObject("Flag_redHS", resourceCulture);

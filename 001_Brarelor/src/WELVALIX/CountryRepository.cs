@@ -161,7 +161,7 @@ namespace Brarelor.WELVALIX
 			if (File.Exists(flagFilename))
 				img = Image.FromFile(flagFilename);
 			else
-				img = Brarelor.WELVALIX.Properties.Resources.unknown;
+				img = Brarelor.Properties.Resources.unknown;
 			CountryInfo info = new CountryInfo(name, img);
 			return info;
 		}

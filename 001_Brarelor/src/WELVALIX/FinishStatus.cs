@@ -33,6 +33,34 @@ namespace Brarelor.WELVALIX
 		Electronics,
 		[Description("Out of fuel")]
 		Fuel,
+		[Description("Stability control failure")]
+		StabilityControlFailure,
+		[Description("Cooling failure")]
+		CoolingFailure,
+		[Description("Mechanical failure")]
+		MechanicalFailure,
+		[Description("Unclassified")]
+		Unclassified,
+		[Description("Driver left car")]
+		DriverLeftCar,
+		[Description("Spun")]
+		Spun,
+		[Description("Crash damage")]
+		CrashDamage,
+		[Description("Off course")]
+		OffCourse,
+		[Description("Aquaplaning")]
+		Aquaplaning,
+		[Description("Too many cuts")]
+		TooManyCuts,
+		[Description("Accident")]
+		Accident,
+		[Description("Transmission failure")]
+		Transmission,
+		[Description("Overheating")]
+		Overheating,
+		[Description("Withdrawn")]
+		Withdrawn,
 		[Description("Unknown reason")]
 		Unknown
 	}

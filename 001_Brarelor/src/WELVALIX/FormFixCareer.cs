@@ -615,7 +615,7 @@ namespace Brarelor.WELVALIX
             // 
             // toolStripButton1
             // 
-            this.toolStripButton1.Image = global::Brarelor.WELVALIX.Properties.Resources.DeleteHS;
+            this.toolStripButton1.Image = global::Brarelor.Properties.Resources.DeleteHS;
             this.toolStripButton1.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.toolStripButton1.Name = "toolStripButton1";
             this.toolStripButton1.Size = new System.Drawing.Size(53, 22);

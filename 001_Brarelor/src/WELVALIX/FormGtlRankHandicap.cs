@@ -409,7 +409,7 @@ namespace Brarelor.WELVALIX
             this.toolStripSeparator2.Name = "toolStripSeparator2";
             this.toolStripSeparator2.Size = new System.Drawing.Size(6, 25);
 
-            this.toolStripButtonClose.Image = global::Brarelor.WELVALIX.Properties.Resources.DeleteHS;
+            this.toolStripButtonClose.Image = global::Brarelor.Properties.Resources.DeleteHS;
             this.toolStripButtonClose.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.toolStripButtonClose.Name = "toolStripButtonClose";
             this.toolStripButtonClose.Size = new System.Drawing.Size(53, 22);

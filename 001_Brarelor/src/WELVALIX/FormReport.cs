@@ -395,7 +395,7 @@ namespace Brarelor.WELVALIX
 		{
 			for (int i = 0; i < gReport.grandPrix.competitorsCount; i++) {
 				if (gridDrivers.Selection.IsSelectedRow(i + 1)) {
-					Brarelor.WELVALIX.Forms.FormEditPenalty x = new Brarelor.WELVALIX.Forms.FormEditPenalty(gReport.grandPrix[i]);
+					Brarelor.Forms.FormEditPenalty x = new Brarelor.Forms.FormEditPenalty(gReport.grandPrix[i]);
 					x.Text = "Penalty for " + gReport.grandPrix[i].driver;
 					// Results are recalculated only when the penalty dialog is confirmed.
 					if (x.ShowDialog() == DialogResult.OK) {
@@ -1543,7 +1543,7 @@ namespace Brarelor.WELVALIX
 			// 
 			// deleteDriverToolStripMenuItem
 			// 
-			this.deleteDriverToolStripMenuItem.Image = global::Brarelor.WELVALIX.Properties.Resources.DeleteHS;
+			this.deleteDriverToolStripMenuItem.Image = global::Brarelor.Properties.Resources.DeleteHS;
 			this.deleteDriverToolStripMenuItem.Name = "deleteDriverToolStripMenuItem";
 			this.deleteDriverToolStripMenuItem.Size = new System.Drawing.Size(168, 22);
 			this.deleteDriverToolStripMenuItem.Text = "Delete driver(s)";
@@ -1551,7 +1551,7 @@ namespace Brarelor.WELVALIX
 			// 
 			// penalizeToolStripMenuItem
 			// 
-			this.penalizeToolStripMenuItem.Image = global::Brarelor.WELVALIX.Properties.Resources.Flag_redHS;
+			this.penalizeToolStripMenuItem.Image = global::Brarelor.Properties.Resources.Flag_redHS;
 			this.penalizeToolStripMenuItem.Name = "penalizeToolStripMenuItem";
 			this.penalizeToolStripMenuItem.Size = new System.Drawing.Size(168, 22);
 			this.penalizeToolStripMenuItem.Text = "Penalize";
@@ -1559,7 +1559,7 @@ namespace Brarelor.WELVALIX
 			// 
 			// disqualifyToolStripMenuItem
 			// 
-			this.disqualifyToolStripMenuItem.Image = global::Brarelor.WELVALIX.Properties.Resources.Flag_blackHS;
+			this.disqualifyToolStripMenuItem.Image = global::Brarelor.Properties.Resources.Flag_blackHS;
 			this.disqualifyToolStripMenuItem.Name = "disqualifyToolStripMenuItem";
 			this.disqualifyToolStripMenuItem.Size = new System.Drawing.Size(168, 22);
 			this.disqualifyToolStripMenuItem.Text = "Disqualify";
@@ -1985,7 +1985,7 @@ namespace Brarelor.WELVALIX
 			// grandPrixInfoToolStripMenuItem
 			// 
 			this.grandPrixInfoToolStripMenuItem.CheckOnClick = true;
-			this.grandPrixInfoToolStripMenuItem.Image = global::Brarelor.WELVALIX.Properties.Resources.eventlogInfo;
+			this.grandPrixInfoToolStripMenuItem.Image = global::Brarelor.Properties.Resources.eventlogInfo;
 			this.grandPrixInfoToolStripMenuItem.ImageTransparentColor = System.Drawing.Color.Magenta;
 			this.grandPrixInfoToolStripMenuItem.Name = "grandPrixInfoToolStripMenuItem";
 			this.grandPrixInfoToolStripMenuItem.Size = new System.Drawing.Size(76, 22);
@@ -1997,7 +1997,7 @@ namespace Brarelor.WELVALIX
 			this.toolStripDropDownButton3.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
 									this.treatFirstLapAsFormationLapToolStripMenuItem,
 									this.removeYearFromCarNumbersToolStripMenuItem});
-			this.toolStripDropDownButton3.Image = global::Brarelor.WELVALIX.Properties.Resources.EditTableHS;
+			this.toolStripDropDownButton3.Image = global::Brarelor.Properties.Resources.EditTableHS;
 			this.toolStripDropDownButton3.ImageTransparentColor = System.Drawing.Color.Magenta;
 			this.toolStripDropDownButton3.Name = "toolStripDropDownButton3";
 			this.toolStripDropDownButton3.Size = new System.Drawing.Size(69, 22);
@@ -2070,7 +2070,7 @@ namespace Brarelor.WELVALIX
 			// 
 			// toolStripButtonExport
 			// 
-			this.toolStripButtonExport.Image = global::Brarelor.WELVALIX.Properties.Resources.Disco;
+			this.toolStripButtonExport.Image = global::Brarelor.Properties.Resources.Disco;
 			this.toolStripButtonExport.ImageTransparentColor = System.Drawing.Color.Magenta;
 			this.toolStripButtonExport.Name = "toolStripButtonExport";
 			this.toolStripButtonExport.Size = new System.Drawing.Size(94, 22);
@@ -2079,7 +2079,7 @@ namespace Brarelor.WELVALIX
 			// 
 			// toolStripButtonExport2
 			// 
-			this.toolStripButtonExport2.Image = global::Brarelor.WELVALIX.Properties.Resources.Disco;
+			this.toolStripButtonExport2.Image = global::Brarelor.Properties.Resources.Disco;
 			this.toolStripButtonExport2.ImageTransparentColor = System.Drawing.Color.Magenta;
 			this.toolStripButtonExport2.Name = "toolStripButtonExport2";
 			this.toolStripButtonExport2.Size = new System.Drawing.Size(94, 22);

@@ -63,6 +63,7 @@ namespace Brarelor.WELVALIX {
           NativePluginContext ctx = new NativePluginContext();
           ctx.championship = DB.championship;
           ctx.ignoreOfflineGPs = DB.options.ignoreOfflineRaces;
+          ctx.playerNicks = DB.options.nicks;
           // A native converter fills the championship directly. A common-format converter first
           // rewrites the files, and cfConverter then imports the rewritten files.
           if (Plugins.converters[i] as INativeConverter != null) {

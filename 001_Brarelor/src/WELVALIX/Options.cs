@@ -445,6 +445,14 @@ namespace Brarelor.WELVALIX
 		/// </summary>
 		~Options()
 		{
+			Save();
+		}
+
+		/// <summary>
+		/// Also called when the main window closes, since the finalizer may not run at exit.
+		/// </summary>
+		internal void Save()
+		{
 			optionsVersion = Brarelor.WELVALIX.Properties.Settings.Default.Version;
 			// Saving to the registry deletes the local file, because LoadOptions would otherwise
 			// prefer the file.

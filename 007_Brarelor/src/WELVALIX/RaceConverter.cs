@@ -540,7 +540,7 @@ namespace Brarelor.WELVALIX
 				Competitor competitor = new Competitor(grandPrix);
 				competitor.driver = driver;
 				competitor.didFinish = false;
-				competitor.FinishStatus = FinishStatus.NotFinished;
+				competitor.FinishStatus = FinishStatus.DNF;
 				grandPrix.competitorItems.Add(competitor);
 				string carFullName;
 				string carClass;
@@ -1158,15 +1158,15 @@ namespace Brarelor.WELVALIX
 				}
 				Driver driver = championship.GetDriverByName(driverName);
 				// Humanity is only set when the user gave nicks. Otherwise the driver keeps
-				// whatever value it already has. A race marks unlisted drivers as AI, other
-				// non-qualifying modes mark them Online, and qualifying always marks them Human.
+				// whatever value it already has. A race marks unlisted drivers as Bot, other
+				// non-qualifying modes mark them Remote, and qualifying always marks them Human.
 				if (grandPrix.type == EventType.Race)
 				{
 					if (nicks.Count > 0)
 					{
 						if (!nicks.Contains(driver.name))
 						{
-							driver.humanity = Humanity.AI;
+							driver.humanity = Humanity.Bot;
 						}
 						else
 						{
@@ -1185,7 +1185,7 @@ namespace Brarelor.WELVALIX
 						{
 							if (!nicks.Contains(driver.name))
 							{
-								driver.humanity = Humanity.Online;
+								driver.humanity = Humanity.Remote;
 							}
 							else
 							{
@@ -1268,7 +1268,7 @@ namespace Brarelor.WELVALIX
 					switch (reason)
 					{
 						case "0":
-							competitor.FinishStatus = FinishStatus.NotFinished;
+							competitor.FinishStatus = FinishStatus.DNF;
 							break;
 						case "1":
 							competitor.FinishStatus = FinishStatus.Accident;
@@ -1305,7 +1305,7 @@ namespace Brarelor.WELVALIX
 				else if (raceTime == "DQ")
 				{
 					competitor.didFinish = false;
-					competitor.FinishStatus = FinishStatus.DisQual;
+					competitor.FinishStatus = FinishStatus.DQ;
 				}
 				else
 				{

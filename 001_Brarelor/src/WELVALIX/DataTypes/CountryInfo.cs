@@ -12,7 +12,7 @@ namespace Brarelor.WELVALIX.DataTypes {
         /// that uses it.
         /// </summary>
         static CountryInfo() {
-            Unknown = new CountryInfo("Unknown country", Properties.Resources.unknown);
+            Unknown = new CountryInfo("Unknown country", global::Brarelor.Properties.Resources.unknown);
         }
 
         private System.Drawing.Image flag;

@@ -1,0 +1,269 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+using Brarelor.WELVALIX;
+
+namespace Brarelor
+{
+	/// <summary>
+	/// The main window: loads logs through the converter plug-ins, filters the grand prix by track,
+	/// car, driver, simulator and date, and opens a grand prix's report.
+	/// </summary>
+	public class MainForm : Form
+	{
+		internal ListBox listBoxTracks;
+		internal ListBox listBoxCars;
+		internal ListBox listBoxDrivers;
+		internal ComboBox comboBoxFilterSim;
+		internal CheckBox checkBoxDate;
+		internal DateTimePicker dateTimePickerFrom;
+		internal DateTimePicker dateTimePickerTo;
+		internal ListView listViewGrandPrix;
+		internal ToolStripProgressBar progressBar;
+		private MenuStrip menuStrip;
+		private StatusStrip statusStrip;
+		private OpenFileDialog openFileDialog;
+		private FolderBrowserDialog folderBrowserDialog;
+
+		public MainForm()
+		{
+			InitializeComponent();
+			Text = WELVALIX.Properties.Settings.Default.FullName;
+			DB.listBoxesTracks.Add(listBoxTracks);
+			DB.listBoxesCars.Add(listBoxCars);
+			DB.listBoxesDrivers.Add(listBoxDrivers);
+			DB.comboboxesSimulators.Add(comboBoxFilterSim);
+			DB.FillLists();
+		}
+
+		private void InitializeComponent()
+		{
+			menuStrip = new MenuStrip();
+			ToolStripMenuItem menuFile = new ToolStripMenuItem("&File");
+			menuFile.DropDownItems.Add("Open &logs...", null, menuOpenLogs_Click);
+			menuFile.DropDownItems.Add("Open &folder...", null, menuOpenFolder_Click);
+			menuFile.DropDownItems.Add(new ToolStripSeparator());
+			menuFile.DropDownItems.Add("E&xit", null, delegate { Close(); });
+			ToolStripMenuItem menuTools = new ToolStripMenuItem("&Tools");
+			menuTools.DropDownItems.Add("Your &nicks...", null, menuNicks_Click);
+			menuStrip.Items.AddRange(new ToolStripItem[] { menuFile, menuTools });
+
+			listBoxTracks = NewFilterList();
+			listBoxCars = NewFilterList();
+			listBoxDrivers = NewFilterList();
+			comboBoxFilterSim = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Dock = DockStyle.Top };
+			comboBoxFilterSim.SelectedIndexChanged += filter_Changed;
+			checkBoxDate = new CheckBox { Text = "Date from / to", Dock = DockStyle.Top };
+			dateTimePickerFrom = new DateTimePicker { Dock = DockStyle.Top, Enabled = false, Value = DateTime.Today.AddMonths(-1) };
+			dateTimePickerTo = new DateTimePicker { Dock = DockStyle.Top, Enabled = false };
+			checkBoxDate.CheckedChanged += delegate
+			{
+				dateTimePickerFrom.Enabled = dateTimePickerTo.Enabled = checkBoxDate.Checked;
+				Filter();
+			};
+			dateTimePickerFrom.ValueChanged += filter_Changed;
+			dateTimePickerTo.ValueChanged += filter_Changed;
+
+			TableLayoutPanel filters = new TableLayoutPanel { Dock = DockStyle.Left, Width = 260, ColumnCount = 1, RowCount = 7 };
+			filters.Controls.Add(new Label { Text = "Tracks", AutoSize = true });
+			filters.Controls.Add(listBoxTracks);
+			filters.Controls.Add(new Label { Text = "Cars", AutoSize = true });
+			filters.Controls.Add(listBoxCars);
+			filters.Controls.Add(new Label { Text = "Drivers", AutoSize = true });
+			filters.Controls.Add(listBoxDrivers);
+			Panel bottom = new Panel { Dock = DockStyle.Fill, Height = 100 };
+			bottom.Controls.AddRange(new Control[] { dateTimePickerTo, dateTimePickerFrom, checkBoxDate, comboBoxFilterSim, new Label { Text = "Simulator", Dock = DockStyle.Top } });
+			filters.Controls.Add(bottom);
+			for (int i = 0; i < 7; i++)
+				filters.RowStyles.Add(i % 2 == 1 && i < 6 ? new RowStyle(SizeType.Percent, 33) : new RowStyle(SizeType.AutoSize));
+			filters.RowStyles[6] = new RowStyle(SizeType.Absolute, 130);
+
+			listViewGrandPrix = new ListView { Dock = DockStyle.Fill, View = View.Details, FullRowSelect = true, MultiSelect = false };
+			listViewGrandPrix.Columns.Add("Date", 130);
+			listViewGrandPrix.Columns.Add("Simulator", 110);
+			listViewGrandPrix.Columns.Add("Track", 160);
+			listViewGrandPrix.Columns.Add("Drivers", 60);
+			listViewGrandPrix.Columns.Add("Winner", 160);
+			listViewGrandPrix.DoubleClick += delegate
+			{
+				if (listViewGrandPrix.SelectedItems.Count > 0)
+					OpenReport((GrandPrix)listViewGrandPrix.SelectedItems[0].Tag);
+			};
+
+			progressBar = new ToolStripProgressBar();
+			statusStrip = new StatusStrip();
+			statusStrip.Items.Add(progressBar);
+			openFileDialog = new OpenFileDialog { Multiselect = true, Title = "Open logs" };
+			folderBrowserDialog = new FolderBrowserDialog();
+
+			Controls.Add(listViewGrandPrix);
+			Controls.Add(new Splitter { Dock = DockStyle.Left });
+			Controls.Add(filters);
+			Controls.Add(statusStrip);
+			Controls.Add(menuStrip);
+			MainMenuStrip = menuStrip;
+			ClientSize = new Size(960, 640);
+			FormClosed += delegate
+			{
+				DB.options.Save();
+				GC.SuppressFinalize(DB.options);
+			};
+		}
+
+		private ListBox NewFilterList()
+		{
+			ListBox lb = new ListBox { Dock = DockStyle.Fill, SelectionMode = SelectionMode.MultiExtended, IntegralHeight = false };
+			lb.SelectedIndexChanged += filter_Changed;
+			return lb;
+		}
+
+		private void filter_Changed(object sender, EventArgs e)
+		{
+			Filter();
+		}
+
+		private void menuOpenLogs_Click(object sender, EventArgs e)
+		{
+			if (openFileDialog.ShowDialog(this) == DialogResult.OK)
+				LoadLogs(new List<string>(openFileDialog.FileNames));
+		}
+
+		private void menuOpenFolder_Click(object sender, EventArgs e)
+		{
+			if (folderBrowserDialog.ShowDialog(this) == DialogResult.OK)
+				LoadLogs(new List<string>(Directory.GetFiles(folderBrowserDialog.SelectedPath)));
+		}
+
+		private void menuNicks_Click(object sender, EventArgs e)
+		{
+			Form f = new Form { Text = "Your nicks, separated by ';'", ClientSize = new Size(360, 60), FormBorderStyle = FormBorderStyle.FixedDialog };
+			TextBox tb = new TextBox { Text = DB.options.nicks, Dock = DockStyle.Top };
+			Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
+			f.Controls.AddRange(new Control[] { tb, ok });
+			f.AcceptButton = ok;
+			if (f.ShowDialog(this) == DialogResult.OK)
+			{
+				DB.options.nicks = tb.Text;
+				DB.FillLists();
+			}
+		}
+
+		/// <summary>
+		/// Hands each converter the files it accepts and adds their grand prix to DB.championship.
+		/// A plug-in's failure and files no converter accepts are shown to the user.
+		/// </summary>
+		internal void LoadLogs(List<string> files)
+		{
+			try
+			{
+				ConvertLogs(files);
+			}
+			catch (FenbeTecException ex)
+			{
+				MessageBox.Show(this, ex.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+			}
+			DB.championship.EndUpdate();
+			DB.FillLists();
+			Filter();
+		}
+
+		internal void ConvertLogs(List<string> files)
+		{
+			List<List<string>> fileNames = new List<List<string>>();
+			int accepted = 0;
+			foreach (ILogConverter converter in Plugins.converters)
+			{
+				List<string> list = files.FindAll(converter.IsSupportedLogFile);
+				fileNames.Add(list);
+				accepted += list.Count;
+			}
+			if (accepted == 0)
+				throw new FenbeTecWrongLogFilesException("None of the chosen files is a log that a converter reads.");
+
+			for (int i = 0; i < Plugins.converters.Count; i++)
+			{
+				if (fileNames[i].Count == 0)
+					continue;
+				NativePluginContext ctx = new NativePluginContext();
+				ctx.championship = DB.championship;
+				ctx.fileNames = fileNames[i];
+				ctx.ignoreOfflineGPs = DB.options.ignoreOfflineRaces;
+				ctx.ignoreAborted = DB.options.ignoreAbortedRaces;
+				ctx.playerNicks = DB.options.nicks;
+				ctx.minProgress = 0;
+				ctx.maxProgress = 100;
+				ctx.ReportProgress = ReportProgress;
+				try
+				{
+					if (Plugins.converters[i] is INativeConverter)
+						((INativeConverter)Plugins.converters[i]).ConvertToChampionship(ctx);
+					else if (Plugins.converters[i] is ICommonFormatConverter)
+					{
+						ctx.fileNames = ((ICommonFormatConverter)Plugins.converters[i]).ConvertToCommonFormat(ctx);
+						Plugins.cfConverter.ConvertToChampionship(ctx);
+					}
+				}
+				catch (Exception ex)
+				{
+					throw new FenbeTecPluginErrorException("Some problems encountered with '" + Plugins.converters[i].GetType() + "' plugin: " + ex.Message, ex);
+				}
+			}
+			progressBar.Value = 0;
+		}
+
+		private void ReportProgress(double progress)
+		{
+			progressBar.Value = Math.Max(0, Math.Min(100, (int)progress));
+			Application.DoEvents();
+		}
+
+		/// <summary>
+		/// Lists the grand prix on the selected tracks with a selected car and driver, then those
+		/// of the chosen simulator ("" is any) and, when checkBoxDate is on, within the dates.
+		/// </summary>
+		internal void Filter()
+		{
+			List<Track> tracks = new List<Track>();
+			foreach (TrackItem item in listBoxTracks.SelectedItems)
+				tracks.AddRange(item.tracks);
+			List<Car> cars = new List<Car>();
+			foreach (CarItem item in listBoxCars.SelectedItems)
+				cars.AddRange(item.cars);
+			List<Driver> drivers = new List<Driver>();
+			foreach (Driver driver in listBoxDrivers.SelectedItems)
+				drivers.Add(driver);
+
+			string sim = comboBoxFilterSim.SelectedItem as string ?? "";
+			listViewGrandPrix.BeginUpdate();
+			listViewGrandPrix.Items.Clear();
+			foreach (GrandPrix gp in Logic.GetRacesByTrackCarDriver(tracks, cars, drivers))
+			{
+				if (sim != "" && gp.game != sim)
+					continue;
+				if (checkBoxDate.Checked && (gp.race.start.Date < dateTimePickerFrom.Value.Date || gp.race.start.Date > dateTimePickerTo.Value.Date))
+					continue;
+				ListViewItem item = new ListViewItem(new string[] {
+					gp.race.start.ToString("yyyy-MM-dd HH:mm"), gp.game, gp.track.ToString(),
+					gp.competitorsCount.ToString(), gp.race.winner == null ? "" : gp.race.winner.driver.ToString() });
+				item.Tag = gp;
+				listViewGrandPrix.Items.Add(item);
+			}
+			listViewGrandPrix.EndUpdate();
+		}
+
+		internal static FormReport OpenReport(GrandPrix grandPrix)
+		{
+			FormReport reportForm = new FormReport();
+			reportForm.ShowInTaskbar = true;
+			reportForm.Text = grandPrix.game + ": " + grandPrix.track + ", " + grandPrix.race.start;
+			GrandPrixReport report = new GrandPrixReport(grandPrix);
+			report.form = reportForm;
+			report.MakeReport();
+			reportForm.GReport = report;
+			reportForm.Show();
+			return reportForm;
+		}
+	}
+}

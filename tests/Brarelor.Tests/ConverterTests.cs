@@ -152,7 +152,7 @@ namespace Brarelor.Tests
 			Assert.False(Find("rFactor2").IsSupportedLogFile(bmwRace));
 		}
 
-		private static ILogConverter Find(string typeName)
+		internal static ILogConverter Find(string typeName)
 		{
 			TestApp.Init();
 			ILogConverter converter = Plugins.converters.Find(c => c.GetType().Name == typeName);
@@ -164,7 +164,7 @@ namespace Brarelor.Tests
 		/// Hands the files the converter accepts to it, as MainForm.ConvertLogs does, and returns
 		/// the grand prix it made in a championship of their own.
 		/// </summary>
-		private static List<GrandPrix> Convert(string typeName, params string[] files)
+		internal static List<GrandPrix> Convert(string typeName, params string[] files)
 		{
 			ILogConverter converter = Find(typeName);
 			NativePluginContext context = new NativePluginContext();
@@ -196,7 +196,7 @@ namespace Brarelor.Tests
 			return laps.ConvertAll(lap => lap.time).ToArray();
 		}
 
-		private static string Write(string dir, string name, string text)
+		internal static string Write(string dir, string name, string text)
 		{
 			string path = Path.Combine(dir, name);
 			File.WriteAllText(path, text);
@@ -204,7 +204,7 @@ namespace Brarelor.Tests
 		}
 
 		/// <summary>A GT Legends, BMW M3 Challenge or RACE log: a header, then one slot a driver.</summary>
-		private static string SimBinLog(string game, string time, int raceMode, string track, params string[] slots)
+		internal static string SimBinLog(string game, string time, int raceMode, string track, params string[] slots)
 		{
 			StringBuilder log = new StringBuilder("[Header]\nGame=" + game + "\nVersion=1.0\nTimeString=" + time + "\nRaceMode=" + raceMode +
 				"\nScene=GAMEDATA\\LOCATIONS\\" + track + "\\" + track + ".TRK\nTrack Length=5000.0\n");
@@ -214,7 +214,7 @@ namespace Brarelor.Tests
 		}
 
 		/// <summary>A slot of a SimBin log; raceTime is a time, DNF, or "" in a qualifying log.</summary>
-		private static string Slot(string driver, string car, string raceTime, params string[] laps)
+		internal static string Slot(string driver, string car, string raceTime, params string[] laps)
 		{
 			string slot = "Driver=" + driver + "\nVehicle=" + car + "\nVehicleNumber=7\nLaps=" + laps.Length + "\nRaceTime=" + raceTime + "\n";
 			double start = -1;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
+using Microsoft.Win32;
 using Brarelor.WELVALIX;
 
 namespace Brarelor
@@ -44,10 +45,15 @@ namespace Brarelor
 			ToolStripMenuItem menuFile = new ToolStripMenuItem("&File");
 			menuFile.DropDownItems.Add("Open &logs...", null, menuOpenLogs_Click);
 			menuFile.DropDownItems.Add("Open &folder...", null, menuOpenFolder_Click);
+			menuFile.DropDownItems.Add("&FTP download...", null, menuFtp_Click);
 			menuFile.DropDownItems.Add(new ToolStripSeparator());
 			menuFile.DropDownItems.Add("E&xit", null, delegate { Close(); });
 			ToolStripMenuItem menuTools = new ToolStripMenuItem("&Tools");
 			menuTools.DropDownItems.Add("Your &nicks...", null, menuNicks_Click);
+			menuTools.DropDownItems.Add("&Statistics...", null, menuStatistics_Click);
+			menuTools.DropDownItems.Add("&Track aliases...", null, menuTrackAliases_Click);
+			menuTools.DropDownItems.Add("GTL rank &handicap...", null, menuGtlRankHandicap_Click);
+			menuTools.DropDownItems.Add("Fix GTL &career...", null, menuFixCareer_Click);
 			menuStrip.Items.AddRange(new ToolStripItem[] { menuFile, menuTools });
 
 			listBoxTracks = NewFilterList();
@@ -150,6 +156,53 @@ namespace Brarelor
 			}
 		}
 
+		private FormStatistics formStatistics;
+		private FormGtlRankHandicap formGtlRankHandicap;
+
+		/// <summary>
+		/// Both windows hide when closed, so one instance each is kept; its lists are registered
+		/// in DB and filled when it is made.
+		/// </summary>
+		private void menuStatistics_Click(object sender, EventArgs e)
+		{
+			if (formStatistics == null)
+			{
+				formStatistics = new FormStatistics(this);
+				DB.listBoxesTracks.Add(formStatistics.listBoxTracks);
+				DB.listBoxesCars.Add(formStatistics.listBoxCars);
+				DB.listBoxesDrivers.Add(formStatistics.listBoxDrivers);
+				DB.comboboxesSimulators.Add(formStatistics.comboBoxFilterSim);
+				DB.FillLists();
+			}
+			formStatistics.Show();
+			formStatistics.Activate();
+		}
+
+		private void menuGtlRankHandicap_Click(object sender, EventArgs e)
+		{
+			if (formGtlRankHandicap == null)
+			{
+				formGtlRankHandicap = new FormGtlRankHandicap(this);
+				DB.listBoxesCars.Add(formGtlRankHandicap.listBoxCars);
+				DB.FillLists();
+			}
+			formGtlRankHandicap.Show();
+			formGtlRankHandicap.Activate();
+		}
+
+		private void menuTrackAliases_Click(object sender, EventArgs e)
+		{
+			using (FormTrackAliases f = new FormTrackAliases())
+				f.ShowDialog(this);
+		}
+
+		private void menuFixCareer_Click(object sender, EventArgs e)
+		{
+			OpenFileDialog ofd = new OpenFileDialog { CheckFileExists = true, DefaultExt = "blt", Filter = "Career files (*.blt)|*.blt|All files (*.*)|*.*" };
+			if (ofd.ShowDialog(this) == DialogResult.OK)
+				new FormFixCareer(File.ReadAllText(ofd.FileName)).Show();
+		}
+
 		/// <summary>
 		/// Hands each converter the files it accepts and adds their grand prix to DB.championship.
 		/// A plug-in's failure and files no converter accepts are shown to the user.
@@ -166,6 +219,12 @@ namespace Brarelor
 			}
 			DB.championship.EndUpdate();
 			DB.FillLists();
+			if (DB.options.autoAny)
+			{
+				listBoxTracks.SelectedIndex = 0;
+				listBoxCars.SelectedIndex = 0;
+				listBoxDrivers.SelectedItem = Driver.anyDriver;
+			}
 			Filter();
 		}
 
@@ -251,6 +310,102 @@ namespace Brarelor
 				listViewGrandPrix.Items.Add(item);
 			}
 			listViewGrandPrix.EndUpdate();
+		}
+
+		private void menuFtp_Click(object sender, EventArgs e)
+		{
+			Form f = new Form { Text = "FTP folder (ftp://user:pass@host/dir)", ClientSize = new Size(360, 60), FormBorderStyle = FormBorderStyle.FixedDialog };
+			TextBox tb = new TextBox { Text = "ftp://", Dock = DockStyle.Top };
+			Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
+			f.Controls.AddRange(new Control[] { tb, ok });
+			f.AcceptButton = ok;
+			if (f.ShowDialog(this) == DialogResult.OK)
+				DownloadFromFTP(tb.Text);
+		}
+
+		/// <summary>
+		/// FormFTP fetches the logs a converter reads into the cache folder and, on OK, has put
+		/// every file of that folder into the list, which is then loaded.
+		/// </summary>
+		internal void DownloadFromFTP(string ftpDirectory)
+		{
+			List<string> fileNames = new List<string>();
+			using (Forms.FormFTP f = new Forms.FormFTP(ftpDirectory, fileNames))
+			{
+				if (f.ShowDialog(this) == DialogResult.OK)
+					LoadLogs(fileNames);
+			}
+		}
+
+		/// <summary>
+		/// At start (Program.Main): reads options.checkForUpdatesURL and shows a newer version
+		/// than this one with its date, info and download address.
+		/// </summary>
+		internal void CheckForUpdates()
+		{
+			if (!DB.options.checkForUpdates || DB.options.workOffline)
+				return;
+			Updater updater = new Updater(DB.options.checkForUpdatesURL);
+			if (!updater.InformationIsAvailable)
+				return;
+			DB.options.lastCheckForUpdates = DateTime.Now;
+			if (!updater.IsThereNewerVersion)
+				return;
+			Form f = new Form { Text = "A newer version is available", ClientSize = new Size(420, 200), FormBorderStyle = FormBorderStyle.FixedDialog };
+			TextBox tb = new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Vertical, Dock = DockStyle.Fill,
+				Text = "Version " + updater.Version + " of " + updater.Date + "\r\n\r\n" + updater.Info + "\r\n\r\nDownload: " + updater.DownloadURL };
+			Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
+			f.Controls.AddRange(new Control[] { tb, ok });
+			f.AcceptButton = ok;
+			f.ShowDialog(this);
+		}
+
+		/// <summary>
+		/// The install folders of the games whose converters look them up (GT Legends, BMW M3
+		/// Challenge).
+		/// </summary>
+		internal static void FindGamesPaths()
+		{
+			foreach (string key in new string[] { @"SOFTWARE\10tacle Studios\GTL", @"SOFTWARE\Blimey! Games\BMW" })
+			{
+				RegistryKey game = Registry.LocalMachine.OpenSubKey(key);
+				string dir = game == null ? null : game.GetValue("InstallDir") as string;
+				if (dir != null && !DB.gamesPaths.Contains(dir))
+					DB.gamesPaths.Add(dir);
+			}
+		}
+
+		private const string ExtraStatsWarning = "Your '%g' game doesn't save verbose statistics for player '%p' (it's normal by default), " +
+			"so your race results may be unavailable. Enable verbose statistics in game options?";
+
+		/// <summary>
+		/// At start (Program.Main): offers each player file under DB.gamesPaths whose "Extra Stats"
+		/// is off; Yes turns it on, and the "don't ask me anymore" answers (Retry, Ignore) turn the
+		/// check off.
+		/// </summary>
+		internal void VerifyExtraStats()
+		{
+			foreach (string gamePath in DB.gamesPaths)
+			{
+				foreach (PLRFile plr in PLRFile.FindAllPLRs(gamePath))
+				{
+					if (!DB.options.verifyExtraStatsValue)
+						return;
+					string value = plr["Extra Stats"];
+					if (value == null || value == "1")
+						continue;
+					DialogResult answer;
+					using (FormEnableExtraStats f = new FormEnableExtraStats(ExtraStatsWarning.Replace("%g", Path.GetFileName(gamePath)).Replace("%p", plr.GetDriverName())))
+						answer = f.ShowDialog(this);
+					if (answer == DialogResult.Yes || answer == DialogResult.Retry)
+					{
+						plr["Extra Stats"] = "1";
+						plr.Save();
+					}
+					if (answer == DialogResult.Retry || answer == DialogResult.Ignore)
+						DB.options.verifyExtraStatsValue = false;
+				}
+			}
 		}
 
 		internal static FormReport OpenReport(GrandPrix grandPrix)

@@ -16,7 +16,16 @@ namespace Brarelor
 			Application.EnableVisualStyles();
 			Application.SetCompatibleTextRenderingDefault(false);
 			Directory.SetCurrentDirectory(Path.GetDirectoryName(Application.ExecutablePath));
-			Application.Run(new MainForm());
+			MainForm mainForm = new MainForm();
+			// The start-up checks run here, not in MainForm, so a MainForm made elsewhere (tests)
+			// reaches no server.
+			mainForm.Shown += delegate
+			{
+				mainForm.CheckForUpdates();
+				MainForm.FindGamesPaths();
+				mainForm.VerifyExtraStats();
+			};
+			Application.Run(mainForm);
 		}
 	}
 }

@@ -34,6 +34,8 @@ namespace Brarelor.Tests
 				if (done)
 					return;
 				DB.rootDirectory = Dir;
+				// The tests never save the user's settings (Options saves itself when finalized).
+				GC.SuppressFinalize(DB.options);
 				DB.championship = new Championship();
 				done = true;
 			}

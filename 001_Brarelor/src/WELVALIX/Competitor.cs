@@ -110,7 +110,7 @@ namespace Brarelor.WELVALIX {
         public string FinishStatusString {
             get {
                 if ( this.finishStatusString == "" ) {
-                    System.ComponentModel.DescriptionAttribute attribute = System.ComponentModel.TypeDescriptor.GetAttributes( this.finishStatus )[typeof( System.ComponentModel.DescriptionAttribute )] as System.ComponentModel.DescriptionAttribute;
+                    System.ComponentModel.DescriptionAttribute attribute = System.Attribute.GetCustomAttribute( typeof( FinishStatus ).GetField( this.finishStatus.ToString() ), typeof( System.ComponentModel.DescriptionAttribute ) ) as System.ComponentModel.DescriptionAttribute;
                     return attribute.Description;
                 } else
                     return this.finishStatusString;

@@ -538,9 +538,10 @@ namespace Brarelor.WELVALIX
             // as g_legend.png, which the other chart pages also link to.
             Size s = new Size(context.legendWidth, context.report.GetLegendHeight(context.legendWidth));
             Bitmap b = context.report.CreateLegendImage(s, Color.White);
-            b.Save(context.folder + "\\g_legend.png", ImageFormat.Png);
+            // Through a stream: GDI+ opens a path itself, so MONO_IOMAP would not map the "\\".
+            using (Stream png = File.Create(context.folder + "\\g_legend.png")) b.Save(png, ImageFormat.Png);
             Bitmap piture = context.report.CreatePositionsImage(context.positionsPictureSize, Color.White);
-            piture.Save(context.folder + "\\g_positions.png", ImageFormat.Png);
+            using (Stream png = File.Create(context.folder + "\\g_positions.png")) piture.Save(png, ImageFormat.Png);
             return body;
         }
 
@@ -553,7 +554,7 @@ namespace Brarelor.WELVALIX
             string body = content.Replace("<!-- GapsPicture -->", "<img src='g_gaps.png' />")
                 .Replace("<!-- LegendPicture -->", "<img src='g_legend.png' />");
             Bitmap gapsGraph = context.report.CreateGapsImage(context.gapsPictureSize,Color.White);
-            gapsGraph.Save(context.folder + "\\g_gaps.png", ImageFormat.Png);
+            using (Stream png = File.Create(context.folder + "\\g_gaps.png")) gapsGraph.Save(png, ImageFormat.Png);
             return body;
         }
 
@@ -566,7 +567,7 @@ namespace Brarelor.WELVALIX
             string body = content.Replace("<!-- RaceGraphPicture -->", "<img src='g_racegraph.png' />")
                 .Replace("<!-- LegendPicture -->", "<img src='g_legend.png' />");
             Bitmap raceGraph = context.report.CreateRaceImage(context.raceLaptimesSize, Color.White);
-            raceGraph.Save(context.folder + "\\g_racegraph.png", ImageFormat.Png);
+            using (Stream png = File.Create(context.folder + "\\g_racegraph.png")) raceGraph.Save(png, ImageFormat.Png);
             return body;
         }
 

@@ -115,7 +115,8 @@ namespace Brarelor.WELVALIX
         /// <param name="image"></param>
         private void SavePNG(string filename, Image image)
         {
-            image.Save(context.folder + "\\" + filename, ImageFormat.Png);
+            // Through a stream: GDI+ opens a path itself, so MONO_IOMAP would not map the "\\".
+            using (Stream png = File.Create(context.folder + "\\" + filename)) image.Save(png, ImageFormat.Png);
         }
 
         /// <summary>

@@ -148,6 +148,14 @@ namespace Brarelor
             Hide();
         }
 
+        private void FormStatistics_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            // Closing is cancelled and the form only hidden, as the Close button does, so the
+            // main window keeps one instance.
+            e.Cancel = true;
+            Hide();
+        }
+
         /// <summary>
         /// Handles Click on every period radio button. It saves the chosen period into the options
         /// and enables each date picker only for the periods that use it.
@@ -1392,6 +1400,7 @@ namespace Brarelor
             this.Text = "Statistics";
             this.WindowState = System.Windows.Forms.FormWindowState.Maximized;
             this.Shown += new System.EventHandler(this.FormStatistics_Shown);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.FormStatistics_FormClosing);
             this.toolStrip1.ResumeLayout(false);
             this.toolStrip1.PerformLayout();
             this.toolStripContainer1.ContentPanel.ResumeLayout(false);

@@ -50,9 +50,9 @@ namespace Brarelor
 			menuFile.DropDownItems.Add("E&xit", null, delegate { Close(); });
 			ToolStripMenuItem menuTools = new ToolStripMenuItem("&Tools");
 			menuTools.DropDownItems.Add("Your &nicks...", null, menuNicks_Click);
-			menuTools.DropDownItems.Add("&Statistics...", null, menuStatistics_Click);
+			menuTools.DropDownItems.Add("&Statistics...", null, delegate { OpenStatistics(); });
 			menuTools.DropDownItems.Add("&Track aliases...", null, menuTrackAliases_Click);
-			menuTools.DropDownItems.Add("GTL rank &handicap...", null, menuGtlRankHandicap_Click);
+			menuTools.DropDownItems.Add("GTL rank &handicap...", null, delegate { OpenGtlRankHandicap(); });
 			menuTools.DropDownItems.Add("Fix GTL &career...", null, menuFixCareer_Click);
 			menuStrip.Items.AddRange(new ToolStripItem[] { menuFile, menuTools });
 
@@ -163,7 +163,7 @@ namespace Brarelor
 		/// Both windows hide when closed, so one instance each is kept; its lists are registered
 		/// in DB and filled when it is made.
 		/// </summary>
-		private void menuStatistics_Click(object sender, EventArgs e)
+		internal FormStatistics OpenStatistics()
 		{
 			if (formStatistics == null)
 			{
@@ -176,9 +176,10 @@ namespace Brarelor
 			}
 			formStatistics.Show();
 			formStatistics.Activate();
+			return formStatistics;
 		}
 
-		private void menuGtlRankHandicap_Click(object sender, EventArgs e)
+		internal FormGtlRankHandicap OpenGtlRankHandicap()
 		{
 			if (formGtlRankHandicap == null)
 			{
@@ -188,6 +189,7 @@ namespace Brarelor
 			}
 			formGtlRankHandicap.Show();
 			formGtlRankHandicap.Activate();
+			return formGtlRankHandicap;
 		}
 
 		private void menuTrackAliases_Click(object sender, EventArgs e)
@@ -200,7 +202,14 @@ namespace Brarelor
 		{
 			OpenFileDialog ofd = new OpenFileDialog { CheckFileExists = true, DefaultExt = "blt", Filter = "Career files (*.blt)|*.blt|All files (*.*)|*.*" };
 			if (ofd.ShowDialog(this) == DialogResult.OK)
-				new FormFixCareer(File.ReadAllText(ofd.FileName)).Show();
+				OpenFixCareer(ofd.FileName);
+		}
+
+		internal static FormFixCareer OpenFixCareer(string careerFile)
+		{
+			FormFixCareer f = new FormFixCareer(File.ReadAllText(careerFile));
+			f.Show();
+			return f;
 		}
 
 		/// <summary>
@@ -413,6 +422,8 @@ namespace Brarelor
 			FormReport reportForm = new FormReport();
 			reportForm.ShowInTaskbar = true;
 			reportForm.Text = grandPrix.game + ": " + grandPrix.track + ", " + grandPrix.race.start;
+			// The list shows only a pair's race 1; its button ("Race #2 Report") opens race 2.
+			reportForm.toolStripButtonSecondRaceReport.Visible = grandPrix.nextGrandPrix != null;
 			GrandPrixReport report = new GrandPrixReport(grandPrix);
 			report.form = reportForm;
 			report.MakeReport();

@@ -51,7 +51,7 @@ namespace Brarelor.WELVALIX
         /// </summary>
         private string DownloadReferenceTimes(bool showMessage)
         {
-            String res = HTTP.DownloadHttpPage("http://gtl.gplrank.info/refTimes", 10000);
+            String res = HTTP.DownloadHttpPage(DB.options.gtlReferenceTimesURL, 10000);
             if (res == null && showMessage)
                 MessageBox.Show("Cannot download GTLRank reference laptimes.",
                                 Settings.Default.FullName,

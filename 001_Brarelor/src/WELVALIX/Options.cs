@@ -104,6 +104,8 @@ namespace Brarelor.WELVALIX
 		internal string checkForUpdatesURL;
 		internal DateTime lastCheckForUpdates;
 
+		internal string gtlReferenceTimesURL;
+
 		internal string optionsVersion;
 
 		internal int recordsPerTrack;
@@ -217,6 +219,8 @@ namespace Brarelor.WELVALIX
 			options.checkForUpdatesURL = "http://www.sim-analyzer.example/downloads/" + 
 				"uploads/lastversion.txt";
 			options.lastCheckForUpdates = DateTime.MinValue;
+			// The same URL is restored in LoadOptions when the stored value is null.
+			options.gtlReferenceTimesURL = "http://gtl.gplrank.info/refTimes";
 
 			options.optionsVersion = Brarelor.WELVALIX.Properties.Settings.Default.Version;
 			options.recordsPerTrack = 5;
@@ -422,6 +426,11 @@ namespace Brarelor.WELVALIX
 			{
 				options.checkForUpdatesURL = "http://www.sim-analyzer.example/downloads/" +
 				"uploads/lastversion.txt";
+			}
+
+			if (options.gtlReferenceTimesURL == null)
+			{
+				options.gtlReferenceTimesURL = "http://gtl.gplrank.info/refTimes";
 			}
 
 			if (options.optionsVersion == null)

@@ -189,6 +189,7 @@ namespace Plugin_CF2
                         break;
 
                     case "enginestalled":
+                    case "engine stalled":
                         competitor.FinishStatus = FinishStatus.EngineStalled;
                         break;
 
@@ -197,6 +198,7 @@ namespace Plugin_CF2
                         break;
 
                     case "fuel":
+                    case "out of fuel":
                         competitor.FinishStatus = FinishStatus.Fuel;
                         break;
 
@@ -204,6 +206,8 @@ namespace Plugin_CF2
                         competitor.FinishStatus = FinishStatus.Unknown;
                         break;
                 }
+                // As the other converters do, only a finisher counts as one.
+                competitor.didFinish = competitor.FinishStatus == FinishStatus.Finished;
 
                 // Integers use the current culture, and a blank or non-numeric value throws and
                 // stops the import of this and all later files.

@@ -139,6 +139,7 @@ namespace Brarelor.Tests
 			Assert.Equal(Times(original[0].raceLapItems), Times(gp[0].raceLapItems));
 			Assert.Equal(original[0].raceLapItems[1].startTime, gp[0].raceLapItems[1].startTime);
 			Assert.Equal(183.0, gp.race.winner.raceDuration);
+			Assert.False(gp[1].didFinish);
 		}
 
 		[Fact]

@@ -40,6 +40,8 @@ namespace Plugin_CF2
                 championship.grandPrixItems.Add(grandPrix);
 
                 ParseGrandPrix(xml);
+                // As the other converters do, before the grand prix is listed or shown.
+                grandPrix.CalculateAdditionalInformation();
             }
 
         }
@@ -236,6 +238,8 @@ namespace Plugin_CF2
             grandPrix.qualification = new Qualification(grandPrix);
 
             XmlNode node = xml.SelectSingleNode("/EventLog/Qualifications/Qualification");
+            // An event without qualifying is written as Qualifications count="0" alone (XmlExporter).
+            if (node == null) return;
             string startDateTimeStr = node["DateTime"].InnerText;
             // This parse uses the current culture, unlike the numeric fields, so the same date
             // text can read differently on machines with different locales.

@@ -153,6 +153,19 @@ namespace Brarelor.Tests
 			Assert.False(Find("rFactor2").IsSupportedLogFile(bmwRace));
 		}
 
+		[Fact]
+		public void OfflineRacesAreSkippedWhenTheOptionsSaySo()
+		{
+			string dir = TestApp.TempDir();
+			string race1 = Write(dir, "2008_05_02_20_15_00_Race1.txt", SimBinLog("RACE 07", "2008/05/02 20:15:00", 3, "Anderstorp",
+				Slot("Alice", "320si", "0:01:32.000", "1:32.000")));
+			INativeConverter converter = (INativeConverter)Find("RaceConverter");
+			NativePluginContext context = new NativePluginContext { championship = new Championship(), fileNames = new List<string> { race1 },
+				ignoreOfflineGPs = true, playerNicks = "", maxProgress = 100 };
+			converter.ConvertToChampionship(context);
+			Assert.Empty(context.championship.grandPrixItems);
+		}
+
 		internal static ILogConverter Find(string typeName)
 		{
 			TestApp.Init();

@@ -209,7 +209,11 @@ namespace Brarelor.WELVALIX {
       StreamWriter streamWriter = new StreamWriter(fileName, false, Encoding.Default);
       streamWriter.Write(txtReport);
       streamWriter.Close();
-      Process.Start("explorer", "/select," + fileName);
+      // As the summary export does with Excel: where there is no explorer, the file stays unshown.
+      try {
+        Process.Start("explorer", "/select," + fileName);
+      } catch {
+      }
     }
   }
 }

@@ -219,7 +219,9 @@ namespace Brarelor.WELVALIX
 
 		void tabControl2_Selected(object sender, TabControlEventArgs e)
 		{
-			switch (e.TabPageIndex)
+			// Race 2 of a RACE pair has no qualification tab (MakeReport removes it), so its tab
+			// indexes are one lower than the cases below.
+			switch (tabControl2.TabPages.Contains(tabPageRRQualLaps) ? e.TabPageIndex : e.TabPageIndex + 1)
 			{
 				case 0: //Qualification table
 					gReport.currentReportPage = ReportPage.Qualification;
@@ -284,7 +286,12 @@ namespace Brarelor.WELVALIX
 			// Only the first selected cell is used; multi-selection is turned off for this grid in
 			// the constructor.
 			Position position = new List<Position>(gridRaceLaps.Selection.GetSelectionRegion().GetCellsPositions())[0];
-			Lap lap = gridRaceLaps[position.Row, position.Column].Tag as Lap;
+			Lap lap = gridRaceLaps[position.Row, position.Column] == null ? null : gridRaceLaps[position.Row, position.Column].Tag as Lap;
+			// A lap number, or the empty cell of a car that had stopped, holds no lap to mark.
+			if (lap == null) {
+				e.Cancel = true;
+				return;
+			}
 			
 			// The clicked cell position is stored so the pit toggle and the closing handler act on
 			// the same lap.

@@ -194,6 +194,9 @@ namespace Brarelor.WELVALIX
             // hide RR grids
             if (grandPrix.game == "RACE" & grandPrix.previousGrandPrix != null)
             {
+                // The race table then is the first tab shown.
+                if (form.tabControl2.TabPages.Contains(form.tabPageRRQualLaps))
+                    currentReportPage = ReportPage.Race;
                 form.tabControl2.TabPages.Remove(form.tabPageRRQualLaps);
             }
 

@@ -118,14 +118,17 @@ namespace Brarelor.WELVALIX
 				{
 					grandPrix2 = new GrandPrix(championship);
 					grandPrix2.qualification = new Qualification(grandPrix2);
-					ParseRaceFile(sortedFileNames[fileCounter], grandPrix2, false);
+					// An offline race skipped by ParseRaceFile makes no event.
+					if (!ParseRaceFile(sortedFileNames[fileCounter], grandPrix2, false))
+						continue;
 				}
 				if (IsRace1(sortedFileNames[fileCounter]))
 				{
 					grandPrix1 = new GrandPrix(championship);
 					grandPrix1.qualification = new Qualification(grandPrix1);
-					ParseRaceFile(sortedFileNames[fileCounter],
-					              grandPrix1, false);
+					if (!ParseRaceFile(sortedFileNames[fileCounter],
+					              grandPrix1, false))
+						continue;
 					// Race1 without a Qualify log uses each driver's QualTime from the race log as
 					// a one-lap qualification. Here that value is never read because readQualTime
 					// is false, so qualFastestLap stays unset unless it is set somewhere else.
@@ -158,7 +161,8 @@ namespace Brarelor.WELVALIX
 							// The race is parsed before the qualification log. ParseQualFile only
 							// fills qualifying laps into competitors that already exist, and it
 							// checks that the track matches the race.
-							ParseRaceFile(sortedFileNames[fileCounter + 1], grandPrix1, true);
+							if (!ParseRaceFile(sortedFileNames[fileCounter + 1], grandPrix1, true))
+								continue;
 							ParseQualFile(sortedFileNames[fileCounter], grandPrix1);
 							if (fileCounter + 2 < sortedFileNames.Count)
 							{

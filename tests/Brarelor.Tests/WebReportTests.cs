@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Windows.Forms;
+using System.ComponentModel;
 using System.Reflection;
 using Brarelor.WELVALIX;
 using ICSharpCode.SharpZipLib.Zip;
@@ -90,28 +92,29 @@ namespace Brarelor.Tests
 		}
 
 		[Fact]
-		public void StoredDriversPerTableOfZeroCountsAsOne()
+		public void APictureSizeWithoutTwoNumbersIsRefused()
 		{
-			Options o = DB.options;
-			int columns = o.exportQualificationColumnsCount;
 			FormReport report = OpenGrandPrix();
-			string dir = Path.Combine(TestApp.TempDir(), "report");
 			try
 			{
-				// As settings saved before the field existed read it.
-				o.exportQualificationColumnsCount = 0;
-				using (FormExportHTML form = new FormExportHTML(report.GReport))
-					form.Export(dir);
+				using (FormExportHTML2 form = new FormExportHTML2(report.GReport))
+				{
+					MethodInfo validating = typeof(FormExportHTML2).GetMethod("comboBoxResolution_Validating", BindingFlags.NonPublic | BindingFlags.Instance);
+					ComboBox box = new ComboBox { Text = "large" };
+					CancelEventArgs e = new CancelEventArgs();
+					validating.Invoke(form, new object[] { box, e });
+					Assert.True(e.Cancel);
+					box.Text = "1024by768";
+					e = new CancelEventArgs();
+					validating.Invoke(form, new object[] { box, e });
+					Assert.False(e.Cancel);
+					Assert.Equal("1024 x 768", box.Text);
+				}
 			}
 			finally
 			{
-				o.exportQualificationColumnsCount = columns;
 				report.Close();
 			}
-
-			string qual = File.ReadAllText(Path.Combine(dir, "g_qualification.htm"));
-			// One table block per driver, each with its own Lap header.
-			Assert.Equal(3, qual.Split(new[] { "scope='col'>Lap</th>" }, System.StringSplitOptions.None).Length - 1);
 		}
 
 		/// <summary>Loads the grand prix and opens its report window, as a double-click in the main window does.</summary>

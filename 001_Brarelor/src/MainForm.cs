@@ -144,15 +144,27 @@ namespace Brarelor
 
 		private void menuNicks_Click(object sender, EventArgs e)
 		{
-			Form f = new Form { Text = "Your nicks, separated by ';'", ClientSize = new Size(360, 60), FormBorderStyle = FormBorderStyle.FixedDialog };
-			TextBox tb = new TextBox { Text = DB.options.nicks, Dock = DockStyle.Top };
-			Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
-			f.Controls.AddRange(new Control[] { tb, ok });
-			f.AcceptButton = ok;
-			if (f.ShowDialog(this) == DialogResult.OK)
+			string nicks = AskText("Your nicks, separated by ';'", DB.options.nicks);
+			if (nicks != null)
 			{
-				DB.options.nicks = tb.Text;
+				DB.options.nicks = nicks;
 				DB.FillLists();
+			}
+		}
+
+		/// <summary>
+		/// A one-line text box with OK; returns the text, or null when the window is closed
+		/// without OK.
+		/// </summary>
+		private string AskText(string title, string text)
+		{
+			using (Form f = new Form { Text = title, ClientSize = new Size(360, 60), FormBorderStyle = FormBorderStyle.FixedDialog })
+			{
+				TextBox tb = new TextBox { Text = text, Dock = DockStyle.Top };
+				Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
+				f.Controls.AddRange(new Control[] { tb, ok });
+				f.AcceptButton = ok;
+				return f.ShowDialog(this) == DialogResult.OK ? tb.Text : null;
 			}
 		}
 
@@ -323,13 +335,9 @@ namespace Brarelor
 
 		private void menuFtp_Click(object sender, EventArgs e)
 		{
-			Form f = new Form { Text = "FTP folder (ftp://user:pass@host/dir)", ClientSize = new Size(360, 60), FormBorderStyle = FormBorderStyle.FixedDialog };
-			TextBox tb = new TextBox { Text = "ftp://", Dock = DockStyle.Top };
-			Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
-			f.Controls.AddRange(new Control[] { tb, ok });
-			f.AcceptButton = ok;
-			if (f.ShowDialog(this) == DialogResult.OK)
-				DownloadFromFTP(tb.Text);
+			string address = AskText("FTP folder (ftp://user:pass@host/dir)", "ftp://");
+			if (address != null)
+				DownloadFromFTP(address);
 		}
 
 		/// <summary>

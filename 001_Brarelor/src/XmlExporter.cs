@@ -261,6 +261,7 @@ namespace Brarelor {
             // The double extension matches the filter below. It is added when the user types a
             // name without one.
             dialog.DefaultExt = ".cf.xml";
+            dialog.SupportMultiDottedExtensions = true;
             dialog.Filter = "Common format v2|*.cf.xml|All files|*.*";
 
             if (dialog.ShowDialog() == DialogResult.OK) {

@@ -107,6 +107,11 @@ namespace Plugin_CF2
             {
                 track = TrackRepository.AddNewTrack(trackName, trackLength);
             }
+            // A negative length on a known track is taken as unset and filled from this file.
+            else if (track.length < 0)
+            {
+                track.length = trackLength;
+            }
 
             // A track found in the repository only takes the file's country when it has none yet,
             // so an existing country is never overwritten.
@@ -218,12 +223,6 @@ namespace Plugin_CF2
                 if (raceDurationStr != "")
                 {
                     competitor.raceDuration = double.Parse(raceDurationStr, CultureInfo.InvariantCulture);
-                }
-                else
-                {
-                    // An empty RaceDuration overwrites the lap count just parsed with -1, so a
-                    // competitor without a duration never keeps its Laps value.
-                    competitor.raceLapsCount = -1;
                 }
 
                 competitor.StartPosition = int.Parse(startPositionStr);

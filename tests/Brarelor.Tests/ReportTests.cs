@@ -262,13 +262,19 @@ namespace Brarelor.Tests
 			List<GrandPrix> gps = new List<GrandPrix> { Monza(), RacePair()[1] };
 			foreach (GrandPrix original in gps)
 			{
-				string file = Path.Combine(TestApp.TempDir(), "event.cf.xml");
+				string dir = TestApp.TempDir();
 				using (FormReport f = MainForm.OpenReport(original))
 				{
-					Answer(d => d.Text == "Save As", d => SaveAs(d, file));
+					// A name typed without an extension gets the one the plug-in reads.
+					Answer(d => d.Text == "Save As", d => SaveAs(d, Path.Combine(dir, "event")));
 					Item(f, "Export results").PerformClick();
 				}
-				GrandPrix gp = Assert.Single(ConverterTests.Convert("CommonFormat2Converter", file));
+				double length = original.track.length;
+				// As at a fresh start, the tracks.csv track has no length of its own.
+				original.track.length = -1;
+				GrandPrix gp = Assert.Single(ConverterTests.Convert("CommonFormat2Converter", Path.Combine(dir, "event.cf.xml")));
+				Assert.Equal(length, gp.track.length);
+				Assert.Equal(original.competitorItems.Select(c => c.raceLapsCount), gp.competitorItems.Select(c => c.raceLapsCount));
 				Assert.Equal(original.competitorItems.Select(c => c.driver.name), gp.competitorItems.Select(c => c.driver.name));
 				Assert.Equal(original.race.winner.driver.name, gp.race.winner.driver.name);
 				Assert.Equal(original[0].raceLapItems.Select(l => l.time), gp[0].raceLapItems.Select(l => l.time));

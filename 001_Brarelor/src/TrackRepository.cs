@@ -14,7 +14,7 @@ namespace Brarelor
         public static Track GetTrackByShortName(string shortname)
         {
             // Keys are stored lower-case, so lookups ignore case. A null name throws.
-            string lowerCaseName = shortname.ToLower();
+            string lowerCaseName = RealName(shortname).ToLower();
             if (Contains(lowerCaseName))
             {
                 return trackDictionary[lowerCaseName];
@@ -39,8 +39,20 @@ namespace Brarelor
 
         public static bool Contains(string shortname)
         {
-            string lowerCaseName = shortname.ToLower();
+            string lowerCaseName = RealName(shortname).ToLower();
             return trackDictionary.ContainsKey(lowerCaseName);
+        }
+
+        /// <summary>
+        /// The real name of a track alias of DB.championship, matched ignoring case as car aliases
+        /// are; any other name as it stands.
+        /// </summary>
+        private static string RealName(string name)
+        {
+            foreach (KeyValuePair<string, List<string>> aliases in DB.championship.trackAliases)
+                if (aliases.Value.Exists(a => string.Equals(a, name, System.StringComparison.InvariantCultureIgnoreCase)))
+                    return aliases.Key;
+            return name;
         }
             
         static TrackRepository()

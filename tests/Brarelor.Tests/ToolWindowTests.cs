@@ -134,14 +134,19 @@ namespace Brarelor.Tests
 				{
 					f.Show();
 					Find<TextBox>(f, "textBoxRealName").Text = "Monza";
-					Find<TextBox>(f, "textBoxAlias").Text = "Monza GP";
+					Find<TextBox>(f, "textBoxAlias").Text = "monzagp";
 					Find<Button>(f, "buttonAdd").PerformClick();
 					Find<Button>(f, "buttonLeft").PerformClick();
 					Find<Button>(f, "buttonCancel").PerformClick();
 				}
 
-				Assert.Contains("`Monza`: `Monza GP`, ", File.ReadAllText(Path.Combine(DB.rootDirectory, "Aliases", "TrackAliases.txt")));
-				Assert.Equal(new[] { "Monza GP" }, new Championship().trackAliases["Monza"]);
+				Assert.Contains("`Monza`: `monzagp`, ", File.ReadAllText(Path.Combine(DB.rootDirectory, "Aliases", "TrackAliases.txt")));
+				DB.championship = new Championship();
+				Assert.Equal(new[] { "monzagp" }, DB.championship.trackAliases["Monza"]);
+				// A log whose track name is an alias lands on the real track.
+				string race = ConverterTests.Write(TestApp.TempDir(), "2008_04_12_16_21_50_Race.txt", ConverterTests.SimBinLog("GT Legends", "2008/04/12 16:21:50", 5, "MonzaGP",
+					ConverterTests.Slot("Alice Smith", "GT40", "0:05:17.000", "1:46.000")));
+				Assert.Equal("monza", ConverterTests.Convert("GTLConverter", race)[0].track.shortName);
 			}
 			finally
 			{

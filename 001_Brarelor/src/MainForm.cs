@@ -148,7 +148,7 @@ namespace Brarelor
 			if (nicks != null)
 			{
 				DB.options.nicks = nicks;
-				DB.FillLists();
+				FillLists();
 			}
 		}
 
@@ -239,6 +239,15 @@ namespace Brarelor
 				MessageBox.Show(this, ex.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 			DB.championship.EndUpdate();
+			FillLists();
+		}
+
+		/// <summary>
+		/// Refills the lists, selects their Any rows when the options ask for it, and filters the
+		/// grand prix list by them.
+		/// </summary>
+		private void FillLists()
+		{
 			DB.FillLists();
 			if (DB.options.autoAny)
 			{

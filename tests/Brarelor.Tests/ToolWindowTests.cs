@@ -239,22 +239,22 @@ namespace Brarelor.Tests
 					main.LoadLogs(Logs());
 					using (FormFixCareer f = MainForm.OpenFixCareer(career))
 					{
-						ToolStrip toolStrip = Find<ToolStrip>(f, "toolStrip1");
-						ToolStripItem save = toolStrip.Items["toolStripButtonSaveAs"];
-						DateTime end = DateTime.Now.AddSeconds(30);
-						while (!save.Enabled && DateTime.Now < end)
-						{
-							Application.DoEvents();
-							Thread.Sleep(10);
-						}
+						ToolStripItem save = WaitForChecks(f);
 						List<CareerItem> items = Find<FlowLayoutPanel>(f, "flowLayoutPanel").Controls.Cast<CareerItem>().ToList();
 						Assert.Equal(3, items.Count);
-						Assert.True(toolStrip.Items["toolStripButtonAutoFix"].Enabled);
+						Assert.True(Find<ToolStrip>(f, "toolStrip1").Items["toolStripButtonAutoFix"].Enabled);
 
 						items.ForEach(item => item.AutoFix());
 						AnswerSaveDialog(saveAs);
 						save.PerformClick();
 					}
+					// An empty career file is saved as such.
+					using (FormFixCareer f = MainForm.OpenFixCareer(ConverterTests.Write(dir, "empty.blt", "")))
+					{
+						AnswerSaveDialog(Path.Combine(dir, "empty_fixed.blt"));
+						WaitForChecks(f).PerformClick();
+					}
+					Assert.Equal("\r\n", File.ReadAllText(Path.Combine(dir, "empty_fixed.blt")));
 				}
 
 				string fixedCareer = File.ReadAllText(saveAs).Replace("\r\n", "\n");
@@ -268,6 +268,19 @@ namespace Brarelor.Tests
 				DB.options.nicks = nicks;
 				RestoreReferenceTimes(oldReference);
 			}
+		}
+
+		/// <summary>Waits until the window has checked the career and enables Save, which it returns.</summary>
+		private static ToolStripItem WaitForChecks(FormFixCareer f)
+		{
+			ToolStripItem save = Find<ToolStrip>(f, "toolStrip1").Items["toolStripButtonSaveAs"];
+			DateTime end = DateTime.Now.AddSeconds(30);
+			while (!save.Enabled && DateTime.Now < end)
+			{
+				Application.DoEvents();
+				Thread.Sleep(10);
+			}
+			return save;
 		}
 
 		/// <summary>

@@ -16,7 +16,7 @@ namespace Brarelor.WELVALIX
     {
         readonly string careerText;
         readonly List<CareerItemData> sectionsData;   //data associated to each track
-        string careerStartText;
+        string careerStartText = "";
         GtlReferenceLaptimes referenceTimes;
         FlowLayoutPanel flowLayoutPanel;
         private ToolStrip toolStrip1;

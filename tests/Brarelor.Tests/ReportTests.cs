@@ -146,12 +146,7 @@ namespace Brarelor.Tests
 		{
 			using (FormReport f = MainForm.OpenReport(Monza()))
 			{
-				Answer(d => d is Forms.FormEditPenalty, d => {
-					((Forms.FormEditPenalty)d).devAgeNumericUpDownPenalty.Value = 5;
-					((Button)d.AcceptButton).PerformClick();
-				});
-				Assert.True(OpenMenu(f.gridDrivers, f.gridDrivers.ContextMenuStrip, 1, 2));
-				Menu(f, "Penalize").PerformClick();
+				Penalize(f, 1, 5);
 				GrandPrix gp = f.GReport.grandPrix;
 				Assert.Equal("Bob Jones", gp.race.winner.driver.name);
 				Assert.Equal(5, gp[1].penalty);
@@ -164,14 +159,17 @@ namespace Brarelor.Tests
 		[Fact]
 		public void DisqualifiedDriverFallsBehindEveryone()
 		{
-			using (FormReport f = MainForm.OpenReport(Monza()))
+			// Eve finishes two laps down in less time than Bob, who inherits the win on the lead lap.
+			using (FormReport f = MainForm.OpenReport(Monza(ConverterTests.Slot("Eve White", "Cobra", "0:01:45.000", "1:45.000"))))
 			{
 				Assert.True(OpenMenu(f.gridDrivers, f.gridDrivers.ContextMenuStrip, 1, 2));
 				Menu(f, "Disqualify").PerformClick();
 				GrandPrix gp = f.GReport.grandPrix;
-				Assert.Equal(new[] { "Bob", "Dora", "Alice" }, gp.competitorItems.Select(c => c.driver.name.Split(' ')[0]));
+				Assert.Equal(new[] { "Bob", "Dora", "Eve", "Alice" }, gp.competitorItems.Select(c => c.driver.name.Split(' ')[0]));
 				Assert.Equal("Bob Jones", gp.race.winner.driver.name);
-				Assert.Equal("DQ", Row(f.gridDrivers, 3)[Array.IndexOf(Row(f.gridDrivers, 0), "Race time")]);
+				string[] header = Row(f.gridDrivers, 0);
+				Assert.Equal("DQ", Row(f.gridDrivers, 4)[Array.IndexOf(header, "Race time")]);
+				Assert.Equal(new[] { "/", "+2 laps" }, new[] { 1, 3 }.Select(r => Row(f.gridDrivers, r)[Array.IndexOf(header, "Gap")]));
 			}
 		}
 
@@ -180,6 +178,7 @@ namespace Brarelor.Tests
 		{
 			using (FormReport f = MainForm.OpenReport(Monza()))
 			{
+				Penalize(f, 2, 5);
 				Item(f, "Treat first lap as a formation lap").PerformClick();
 				GrandPrix gp = f.GReport.grandPrix;
 				// The race clock starts when the leader began lap 2, at 106 s.
@@ -189,7 +188,9 @@ namespace Brarelor.Tests
 				Assert.Equal(new[] { 111.0 }, gp[2].raceLapItems.Select(l => l.time));
 				string[] header = Row(f.gridDrivers, 0);
 				Assert.Equal("3:31.000", Row(f.gridDrivers, 1)[Array.IndexOf(header, "Race time")]);
-				Assert.Equal("+0:02.300", Row(f.gridDrivers, 2)[Array.IndexOf(header, "Gap")]);
+				// Bob's 5 s penalty counts once.
+				Assert.Equal("3:38.300", Row(f.gridDrivers, 2)[Array.IndexOf(header, "Race time")]);
+				Assert.Equal("+0:07.300", Row(f.gridDrivers, 2)[Array.IndexOf(header, "Gap")]);
 				Assert.Equal(new[] { "Lap", "Smith", "Jones", "Black" }, Row(f.gridRaceLaps, 0));
 				Assert.Equal(3, f.gridRaceLaps.RowsCount);
 			}
@@ -362,17 +363,17 @@ namespace Brarelor.Tests
 			}
 		}
 
-		/// <summary>The Monza logs: a qualifying and a race of three laps; the cars carry four-digit numbers.</summary>
-		private static GrandPrix Monza()
+		/// <summary>The Monza logs: a qualifying and a race of three laps (with any more slots given); the cars carry four-digit numbers.</summary>
+		private static GrandPrix Monza(params string[] moreRaceSlots)
 		{
 			string dir = TestApp.TempDir();
 			string qual = ConverterTests.Write(dir, "2008_04_12_16_00_00_Qualify1.txt", ConverterTests.SimBinLog("GT Legends", "2008/04/12 16:00:00", 5, "Monza",
 				ConverterTests.Slot("Alice Smith", "GT40", "", "1:46.500", "1:45.250"), ConverterTests.Slot("Bob Jones", "Cobra", "", "1:45.900"),
 				ConverterTests.Slot("Dora Black", "Cobra", "", "1:47.900")));
 			string race = ConverterTests.Write(dir, "2008_04_12_16_21_50_Race.txt", ConverterTests.SimBinLog("GT Legends", "2008/04/12 16:21:50", 5, "Monza",
-				Number(ConverterTests.Slot("Bob Jones", "Cobra", "0:05:19.300", "1:47.000", "1:45.000", "1:47.300"), "2007"),
+				new[] { Number(ConverterTests.Slot("Bob Jones", "Cobra", "0:05:19.300", "1:47.000", "1:45.000", "1:47.300"), "2007"),
 				Number(ConverterTests.Slot("Alice Smith", "GT40", "0:05:17.000", "1:46.000", "1:45.500", "1:45.500"), "2012"),
-				Number(ConverterTests.Slot("Dora Black", "Cobra", "DNF", "1:49.000", "1:48.000"), "2015") + "Reason=6\n"));
+				Number(ConverterTests.Slot("Dora Black", "Cobra", "DNF", "1:49.000", "1:48.000"), "2015") + "Reason=6\n" }.Concat(moreRaceSlots).ToArray()));
 			return ConverterTests.Convert("GTLConverter", race, qual)[0];
 		}
 
@@ -443,6 +444,17 @@ namespace Brarelor.Tests
 					return found;
 			}
 			return null;
+		}
+
+		/// <summary>Gives the driver in this row of the drivers grid a penalty through its dialog.</summary>
+		private static void Penalize(FormReport f, int row, int seconds)
+		{
+			Answer(d => d is Forms.FormEditPenalty, d => {
+				((Forms.FormEditPenalty)d).devAgeNumericUpDownPenalty.Value = seconds;
+				((Button)d.AcceptButton).PerformClick();
+			});
+			Assert.True(OpenMenu(f.gridDrivers, f.gridDrivers.ContextMenuStrip, row, 2));
+			Menu(f, "Penalize").PerformClick();
 		}
 
 		/// <summary>An item of the drivers grid's context menu.</summary>

@@ -830,9 +830,10 @@ namespace Brarelor.WELVALIX
 						// index the lap that becomes the new first lap.
 						c.raceLapItems.RemoveAt(0); //remove first lap
 						// Only finishers have their total race duration shortened; other statuses
-						// keep their stored duration.
+						// keep their stored duration. The getter adds the penalty, which the
+						// setter must not store.
 						if (c.FinishStatus == FinishStatus.Finished)
-							c.raceDuration -= offset;
+							c.raceDuration -= offset + c.penalty;
 					}
 				}
 			}

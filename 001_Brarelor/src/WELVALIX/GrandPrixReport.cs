@@ -736,14 +736,15 @@ namespace Brarelor.WELVALIX
                         pValue.View = new GridStuff.DriverListCellView();
                         driversGrid[i + 1, j++] = pValue;
 
-                        // race.winner is chosen here as the finisher with the shortest duration.
-                        // It is set only when the race-time column is shown, and the gap column
-                        // below reads it.
+                        // race.winner is chosen here as GrandPrix.GetWinner chooses it: the finisher
+                        // with the most laps, then the shortest duration. It is set only when the
+                        // race-time column is shown, and the gap column below reads it.
                         if (race.winner == null)
                         {
                             race.winner = iC;
                         }
-                        else if (iC.raceDuration < race.winner.raceDuration)
+                        else if (iC.raceRealLapsCount > race.winner.raceRealLapsCount ||
+                            iC.raceRealLapsCount == race.winner.raceRealLapsCount && iC.raceDuration < race.winner.raceDuration)
                         {
                             race.winner = iC;
                         }

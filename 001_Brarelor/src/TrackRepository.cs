@@ -15,7 +15,7 @@ namespace Brarelor
         {
             // Keys are stored lower-case, so lookups ignore case. A null name throws.
             string lowerCaseName = RealName(shortname).ToLower();
-            if (Contains(lowerCaseName))
+            if (trackDictionary.ContainsKey(lowerCaseName))
             {
                 return trackDictionary[lowerCaseName];
             }

@@ -184,7 +184,7 @@ namespace Brarelor
 				DB.listBoxesCars.Add(formStatistics.listBoxCars);
 				DB.listBoxesDrivers.Add(formStatistics.listBoxDrivers);
 				DB.comboboxesSimulators.Add(formStatistics.comboBoxFilterSim);
-				DB.FillLists();
+				FillLists();
 			}
 			formStatistics.Show();
 			formStatistics.Activate();
@@ -197,7 +197,7 @@ namespace Brarelor
 			{
 				formGtlRankHandicap = new FormGtlRankHandicap(this);
 				DB.listBoxesCars.Add(formGtlRankHandicap.listBoxCars);
-				DB.FillLists();
+				FillLists();
 			}
 			formGtlRankHandicap.Show();
 			formGtlRankHandicap.Activate();

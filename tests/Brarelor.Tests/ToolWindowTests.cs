@@ -82,6 +82,8 @@ namespace Brarelor.Tests
 				FormStatistics f = main.OpenStatistics();
 				try
 				{
+					// Opening the window keeps the main window's Any rows selected.
+					Assert.Equal(0, main.listBoxTracks.SelectedIndex);
 					f.listBoxTracks.SelectedIndex = 0;
 					f.listBoxCars.SelectedIndex = 0;
 					f.listBoxDrivers.SelectedItem = Driver.anyDriver;

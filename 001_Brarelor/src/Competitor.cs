@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Collections;
 using System.Collections.Generic;
 using System.Xml.Serialization;
+using System.Reflection;
 
 namespace Brarelor
 {
@@ -68,7 +69,8 @@ namespace Brarelor
 				// example DNS gives "Did not start".
 				if (finishStatusString == "")
 				{
-					DescriptionAttribute attribute = (DescriptionAttribute)TypeDescriptor.GetAttributes(finishStatus)[typeof(DescriptionAttribute)];
+					FieldInfo field = finishStatus.GetType().GetField(finishStatus.ToString());
+					DescriptionAttribute attribute = (DescriptionAttribute)Attribute.GetCustomAttribute(field, typeof(DescriptionAttribute));
 					return attribute.Description;
 				}
 				else

@@ -288,15 +288,15 @@ namespace Brarelor
 			directories = new List<string>();
 			files = new List<string>();
 
-			while (reader.Peek() >= 0)
+			string tmpline;
+			while ((tmpline = reader.ReadLine()) != null)
 			{
-				string tmpline = reader.ReadLine();
-				// Keeps empty lines and lines starting with 'd' or '-'; an empty line then throws
-				// in Substring below.
-				if( !(tmpline.Length > 0 && tmpline[0] != 'd' && tmpline[0] != '-') )
+				// Keeps only lines starting with 'd' or '-' that are long enough to hold a name
+				// after column 55.
+				if( tmpline.Length > 55 && (tmpline[0] == 'd' || tmpline[0] == '-') )
 				{
 					// Assumes a fixed-width Unix-style listing whose name starts at column 55;
-					// other server formats give wrong names or throw.
+					// other server formats give wrong names.
 					string filename = tmpline.Substring(55);
 					if (filename != "." && filename != "..")
 					{

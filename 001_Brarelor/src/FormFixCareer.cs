@@ -137,6 +137,11 @@ namespace Brarelor {
         }
 
         private void backgroundWorkerReferenceTimes_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) {
+            if (e.Cancelled || (e.Error != null && referenceTimes == null)) {
+                labelMessage.Text = "Reference laptimes could not be loaded.";
+                labelMessage.Visible = true;
+                return;
+            }
             labelMessage.Text = "Checking the career file ...";
             backgroundWorkerCheckCareer.RunWorkerAsync(careerText);
         }
@@ -390,6 +395,8 @@ namespace Brarelor {
         private void toolStripButtonRefresh_Click(object sender, EventArgs e) {
             labelMessage.Text = "Refreshing reference laptimes ...";
             labelMessage.Visible = true;
+            toolStripButtonRefresh.Enabled = false;
+            toolStripButtonSaveAs.Enabled = false;
             // Cleared before rechecking, because the check appends to this list and saving writes
             // every entry in it.
             sectionsData.Clear();

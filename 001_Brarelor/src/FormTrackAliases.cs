@@ -349,7 +349,10 @@ namespace Brarelor
 
         private void listViewDriversList_DoubleClick(object sender, EventArgs e)
         {
-            this.buttonRight_Click(sender, new EventArgs());
+            if (this.listView.SelectedItems.Count > 0)
+            {
+                this.buttonRight_Click(sender, new EventArgs());
+            }
         }
 
         private void listViewDriversList_SelectedIndexChanged(object sender, EventArgs e)

@@ -137,7 +137,7 @@ namespace Brarelor.Forms
 
         private void backgroundWorker1_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            Exception exception = e.Result as Exception;
+            Exception exception = e.Error != null ? e.Error : e.Result as Exception;
             if (exception != null)
             {
                 Error(exception);

@@ -14,7 +14,7 @@ namespace Brarelor
     /// </summary>
     class GtlReferenceLaptimes
     {
-        private Dictionary<Track, Dictionary<String, Double>> referenceLaptimes;
+        private Dictionary<Track, Dictionary<String, Double>> referenceLaptimes = new Dictionary<Track, Dictionary<String, Double>>();
         private Regex precompiledRegex;
         private string refTimes;
 

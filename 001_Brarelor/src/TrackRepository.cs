@@ -87,7 +87,7 @@ namespace Brarelor
             // Each line must read short name;full name;country, so a name cannot contain ';'. The
             // country may be empty, and lines that don't match this shape are skipped without an
             // error.
-            Regex r = new Regex(@"^\s*(?<shortname>[^;]+)\s*;\s*(?<fullname>[^;]+)\s*;\s*(?<country>[^;]*)$", RegexOptions.Multiline);
+            Regex r = new Regex(@"^\s*(?<shortname>[^;\n]+?)\s*;\s*(?<fullname>[^;\n]+)\s*;\s*(?<country>[^;\n]*)$", RegexOptions.Multiline);
             foreach (Match m in r.Matches(fileContent))
             {
                 string shortName = m.Result("${shortname}").ToLower();

@@ -34,9 +34,8 @@ namespace Brarelor.WELVALIX
 			}
 			public override StandardValuesCollection GetStandardValues(ITypeDescriptorContext context)
 			{
-				// The items are CountryInfo objects, so the list text comes from their string
-				// form.
-				return new StandardValuesCollection(CountryRepository.Items);
+				// The items are CountryInfo objects, so the list offers their names as strings.
+				return new StandardValuesCollection(CountryRepository.Items.ConvertAll(c => c.Name));
 			}
 		}
 

@@ -224,7 +224,7 @@ namespace Brarelor.WELVALIX
                     // Collapses doubled separators. This covers a selected folder that already
                     // ends in a separator, such as a drive root, before "\" and the subfolder name
                     // are added.
-                    this.GenerateReport(folder.Replace(@"\\", @"\"));
+                    this.GenerateReport(folder.StartsWith(@"\\") ? @"\" + folder.Substring(1).Replace(@"\\", @"\") : folder.Replace(@"\\", @"\"));
                 }
             }
         }
@@ -240,7 +240,7 @@ namespace Brarelor.WELVALIX
             {
                 report = this.report,
                 folder = folder,
-                legendWidth = int.Parse(this.maskedTextBoxLegendWidth.Text),
+                legendWidth = this.GetLegendWidth(),
                 positionsPictureSize = this.GetSizeFromString(this.comboBoxResolutionPositions.Text),
                 gapsPictureSize = this.GetSizeFromString(this.comboBoxResolutionGapsGraph.Text),
                 raceLaptimesSize = this.GetSizeFromString(this.comboBoxResolutionRaceGraph.Text),
@@ -322,7 +322,13 @@ namespace Brarelor.WELVALIX
         /// </summary>
         private void maskedTextBoxLegendWidth_Leave(object sender, EventArgs e)
         {
-            DB.options.exportLegendWidth = int.Parse(this.maskedTextBoxLegendWidth.Text);
+            DB.options.exportLegendWidth = this.GetLegendWidth();
+        }
+
+        private int GetLegendWidth()
+        {
+            int width;
+            return int.TryParse(this.maskedTextBoxLegendWidth.Text, out width) ? width : DB.options.exportLegendWidth;
         }
 
         /// <summary>

@@ -165,6 +165,12 @@ namespace Brarelor.WELVALIX
         /// </summary>
         private void backgroundWorkerReferenceTimes_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                labelMessage.Text = "Could not load reference laptimes: " + e.Error.Message;
+                toolStripButtonRefresh.Enabled = referenceTimes != null;
+                return;
+            }
             labelMessage.Text = "Checking the career file ...";
             backgroundWorkerCheckCareer.RunWorkerAsync(careerText);
    
@@ -493,6 +499,8 @@ namespace Brarelor.WELVALIX
         {
             labelMessage.Text = "Refreshing reference laptimes ...";
             labelMessage.Visible = true;
+            toolStripButtonRefresh.Enabled = false;
+            toolStripButtonSaveAs.Enabled = false;
             // Cleared before rechecking, since the check appends every section again.
             sectionsData.Clear();
             backgroundWorkerReferenceTimes.RunWorkerAsync(true);

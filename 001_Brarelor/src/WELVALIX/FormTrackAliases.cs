@@ -36,6 +36,8 @@ namespace Brarelor.WELVALIX
 		ListView listView;
 		TextBox textBoxAlias;
 		TextBox textBoxRealName;
+		private string editedName;
+		private List<string> editedAliases;
 
 		/// <summary>
 		/// Clean up any resources being used.
@@ -367,16 +369,30 @@ namespace Brarelor.WELVALIX
 			buttonRight.Enabled = listView.SelectedItems.Count > 0;
 		}
 
+		private void RestoreEdited()
+		{
+			if (editedName != null && !DB.championship.trackAliases.ContainsKey(editedName))
+			{
+				DB.championship.trackAliases.Add(editedName, editedAliases);
+				AddCarToList(editedName);
+			}
+			editedName = null;
+		}
+
 		private void buttonRight_Click(object sender, EventArgs e)
 		{
 			// The row and the dictionary entry are removed now and exist only in the editor
-			// controls until Apply; OK saves the dictionary as it stands.
+			// controls until Apply; if not applied, they are put back before another Edit. OK saves
+			// the dictionary as it stands.
+			RestoreEdited();
 			string name = listView.SelectedItems[0].Text;
 			listView.Items.Remove(listView.SelectedItems[0]);
 			textBoxRealName.Text = name;
 			textBoxAlias.Text = "";
 			listBoxAliasesList.Items.Clear();
 			listBoxAliasesList.Items.AddRange(DB.championship.trackAliases[name].ToArray());
+			editedName = name;
+			editedAliases = DB.championship.trackAliases[name];
 			DB.championship.trackAliases.Remove(name);
 			buttonLeft.Enabled = true;
 		}
@@ -384,6 +400,7 @@ namespace Brarelor.WELVALIX
 		private void buttonLeft_Click(object sender, EventArgs e)
 		{
 			string name = textBoxRealName.Text;
+			editedName = null;
 			ListViewItem l = null;
 			// Finds an existing row by its text so that applying the same real name replaces that
 			// row instead of adding a second one.

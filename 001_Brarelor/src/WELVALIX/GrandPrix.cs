@@ -170,7 +170,7 @@ namespace Brarelor.WELVALIX
 						// Standing start: each car's laps are rebased to its own lap 0. Lap 0 is
 						// rebased last, because it is the value being subtracted.
 						foreach (Competitor competitor in competitorItems)
-							for (int lapNo = 0; lapNo < competitor.raceLapItems.Count; lapNo++)
+							for (int lapNo = competitor.raceLapItems.Count - 1; lapNo >= 0; lapNo--)
 								competitor [lapNo].startTime -= competitor [0].startTime;
 					}
 			}
@@ -262,7 +262,7 @@ namespace Brarelor.WELVALIX
 							double x = competitor [lapsCount - i].startTime + competitor [lapsCount - i].time;
 							double y = (competitor.raceDuration - x) / (i - 1);
 
-							competitor [lapsCount - 1].startTime = x + y * (i * 2);
+							competitor [lapsCount - 1].startTime = x + y * (i - 2);
 							competitor [lapsCount - 1].time = competitor.raceDuration - competitor [lapsCount - 1].startTime;
 						}
 

@@ -42,7 +42,12 @@ namespace Brarelor.WELVALIX {
     internal bool IsThereNewerVersion {
       get {
         if (!InformationIsAvailable) return false;
-        // This is an ordinal string comparison, not a numeric one, so "1.10" sorts before "1.9".
+        // Versions that parse as dotted numbers are compared part by part, so "1.10" sorts after "1.9";
+        // any other form falls back to a string comparison.
+        System.Version remote, local;
+        if (System.Version.TryParse(Version, out remote) && System.Version.TryParse(Properties.Settings.Default.Version, out local)) {
+          return remote > local;
+        }
         return Version.CompareTo(Properties.Settings.Default.Version) > 0;
       }
     }

@@ -57,9 +57,8 @@ namespace Brarelor.WELVALIX
             if ((context.pages & ExportReportPage.RaceLaptimesTable) != 0)
                 SaveFile(GenerateRacePage(), "\\g_race.htm");
 
-            // The legend image is saved only by the positions page, yet the gaps and race-graph
-            // pages also link to g_legend.png. With this flag off, those pages only find a legend
-            // if one is left over from an earlier run.
+            // The legend image g_legend.png is saved by each of the positions, gaps and
+            // race-graph pages, since all of them link to it.
             if ((context.pages & ExportReportPage.PositionsGraph) != 0)
                 SaveFile(GeneratePositionsPage(), "\\g_positions.htm");
 
@@ -553,6 +552,7 @@ namespace Brarelor.WELVALIX
             //replace legend and gaps graph tokens
             string body = content.Replace("<!-- GapsPicture -->", "<img src='g_gaps.png' />")
                 .Replace("<!-- LegendPicture -->", "<img src='g_legend.png' />");
+            using (Stream png = File.Create(context.folder + "\\g_legend.png")) context.report.CreateLegendImage(new Size(context.legendWidth, context.report.GetLegendHeight(context.legendWidth)), Color.White).Save(png, ImageFormat.Png);
             Bitmap gapsGraph = context.report.CreateGapsImage(context.gapsPictureSize,Color.White);
             using (Stream png = File.Create(context.folder + "\\g_gaps.png")) gapsGraph.Save(png, ImageFormat.Png);
             return body;
@@ -566,6 +566,7 @@ namespace Brarelor.WELVALIX
             //replace legend and race graph tokens
             string body = content.Replace("<!-- RaceGraphPicture -->", "<img src='g_racegraph.png' />")
                 .Replace("<!-- LegendPicture -->", "<img src='g_legend.png' />");
+            using (Stream png = File.Create(context.folder + "\\g_legend.png")) context.report.CreateLegendImage(new Size(context.legendWidth, context.report.GetLegendHeight(context.legendWidth)), Color.White).Save(png, ImageFormat.Png);
             Bitmap raceGraph = context.report.CreateRaceImage(context.raceLaptimesSize, Color.White);
             using (Stream png = File.Create(context.folder + "\\g_racegraph.png")) raceGraph.Save(png, ImageFormat.Png);
             return body;

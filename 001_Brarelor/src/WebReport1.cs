@@ -142,12 +142,12 @@ namespace Brarelor
                                                     .Replace("<!-- Laps -->", gp[i].raceLapItems.Count.ToString())
                                                     .Replace("<!-- Finish -->", (gp.competitorItems.IndexOf(gp[i]) + 1).ToString());
 
-                // Non-finishers show their status; index 0 shows the full race time; others on the
+                // Non-finishers show their status; the winner shows the full race time; others on the
                 // lead lap show the gap to the winner, the rest show laps down, e.g. 58 of 60 laps
                 // gives "+2 laps".
                 if (!gp[i].didFinish)
-                    driverString = driverString.Replace("<!-- RaceTime -->", gp.competitorItems[i].FinishStatusString);
-                else if (i == 0)
+                    driverString = driverString.Replace("<!-- RaceTime -->", gp[i].FinishStatusString);
+                else if (gp[i] == gp.race.winner)
                     driverString = driverString.Replace("<!-- RaceTime -->", Lap.TimeDoubleToString(gp[i].raceDuration));
                 else
                     if (gp[i].raceLapItems.Count == gp.race.lapsCount && gp[i].didFinish)

@@ -68,7 +68,7 @@ namespace Brarelor.WELVALIX
             {
                 if (nickName.Trim() != "")
                 {
-                    nicks.Add(nickName);
+                    nicks.Add(nickName.Trim());
                 }
             }
 
@@ -435,9 +435,10 @@ namespace Brarelor.WELVALIX
                     break;
                 }
             }
-            // When Version is missing the method returns without closing the reader.
+            // When Version is missing the method closes the reader and returns.
             if (!match)
             {
+                sr.Close();
                 return false;
             }
 
@@ -687,6 +688,7 @@ namespace Brarelor.WELVALIX
                     }
                 }
             }
+            sr.Close();
             // only one log file (no separate race and qual) so we return true
             return true;
 
@@ -770,6 +772,7 @@ namespace Brarelor.WELVALIX
             // if track doesnt match with race log track(nessesary because of track deleting on ignoing off GPs) then quittin
             if (grandPrix.track != track)
             {
+                sr.Close();
                 return;
             }
 
@@ -884,6 +887,7 @@ namespace Brarelor.WELVALIX
                     }
                 }
             }
+            sr.Close();
         }
 
         /// <summary>

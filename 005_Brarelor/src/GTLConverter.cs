@@ -387,7 +387,10 @@ namespace Brarelor
             }
 
             if (!gameFound)
+            {
+                tr.Close();
                 return false;
+            }
 
             datarRegex = new Regex(@"TimeString=(\d{4})/(\d{1,2})/(\d{1,2}) (\d{1,2}):(\d{1,2}):(\d{1,2})",
              RegexOptions.IgnoreCase);
@@ -630,14 +633,14 @@ namespace Brarelor
                 }
             }
 
+            tr.Close();
             return true;
         }
 
         /// <summary>
         /// This adds qualifying laps from a paired log to the race's competitors. It stops without
-        /// changes when the track differs from the race's track. Laps are attached only to
-        /// competitors of a practice-type event, because the lookup condition requires
-        /// EventType.PRACTICE.
+        /// changes when the track differs from the race's track. Laps are attached to the race
+        /// competitor whose driver matches the slot's driver.
         /// </summary>
         private void ParseQualFile(string fileName)
         {
@@ -704,7 +707,10 @@ namespace Brarelor
 
             // A qualifying log recorded on another track is not merged into this race.
             if (grandPrix.track != track)
+            {
+                tr.Close();
                 return;
+            }
 
             qualification.logFile = fileName;
 
@@ -766,7 +772,7 @@ namespace Brarelor
                 Competitor competitor = null;
 
                 foreach(Competitor comp in grandPrix.competitorItems)
-                    if (comp.driver == driver && grandPrix.type == EventType.PRACTICE)
+                    if (comp.driver == driver)
                     {
                         competitor = comp;
                         break;
@@ -799,6 +805,8 @@ namespace Brarelor
                     }
                 }
             }
+
+            tr.Close();
         }
 
         /// <summary>

@@ -91,8 +91,8 @@ namespace Brarelor.WELVALIX
 				logFileNamesQualsOnly.Remove(logFileNames[index]); // LogFileNames minus GP Files = Qual Files
 				if (ParseRaceFile(logFileNames[index]) == true)
 				{
-					// The race at index 0 has no earlier file, so it gets neither a paired
-					// qualifying nor a generated one.
+					// The race at index 0 has no earlier file, so it gets no paired qualifying
+					// and its qualifying is generated instead.
 					if (index > 0)
 					{
 						if (IsQualificationLog(logFileNames[index-1]))
@@ -109,6 +109,8 @@ namespace Brarelor.WELVALIX
 							GenerateFakeQualification();
 						}
 					}
+					else
+						GenerateFakeQualification();
 
 					//Fix GP data
 					grandPrix.FixGrandPrixData();
@@ -801,10 +803,8 @@ Race = `Race`");
 
 					if (testForDriver.driver == driver)
 					{
-						// Laps are attached only in Single events. For Online and Championship
-						// events the competitor stays null and the driver's laps are skipped.
-						if (grandPrix.type == EventType.Single)
-							competitor = testForDriver;
+						// Laps are attached to the matching race competitor for every event type.
+						competitor = testForDriver;
 						break;
 					}
 				}

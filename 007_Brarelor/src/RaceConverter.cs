@@ -83,7 +83,7 @@ namespace Brarelor
 					{
 						rgp1 = new GrandPrix(championship);
 						rgp1.qualification = new Qualification(rgp1);
-						ParseRaceFile(fileNames[i], rgp1, false);
+						ParseRaceFile(fileNames[i], rgp1, true);
 						// This copies each competitor's qualFastestLap into qualLapItems when one
 						// is set. Competitors without one get no qualifying lap.
 						GenerateFakeQualification(rgp1);
@@ -148,7 +148,7 @@ namespace Brarelor
 						}
 					}
 
-					if (rgp1 != null)
+					if (rgp1 != null && rgp1.track != null)
 					{
 						// FixGrandPrixData runs before CalculateAdditionalInformation. rgp1 is
 						// added before rgp2, so the first heat comes first in grandPrixItems.
@@ -157,7 +157,7 @@ namespace Brarelor
 						championship.grandPrixItems.Add(rgp1);
 					}
 
-					if (rgp2 != null)
+					if (rgp2 != null && rgp2.track != null)
 					{
 						rgp2.FixGrandPrixData();
 						rgp2.CalculateAdditionalInformation();

@@ -163,9 +163,9 @@ namespace Brarelor.WELVALIX
                 }
                 else
                 {
-                    // Index 0 is treated as the winner and shows the absolute race time. Every
-                    // later finisher shows a "+" value relative to the winner.
-                    if (i == 0) // winner
+                    // The race winner shows the absolute race time. Every other finisher shows a
+                    // "+" value relative to the winner.
+                    if (gp[i] == gp.race.winner)
                     {
                         tmp = tmp.Replace("<!-- RaceTime -->", Lap.TimeDoubleToString(gp[i].raceDuration));
                     }

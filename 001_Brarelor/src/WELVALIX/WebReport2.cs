@@ -811,8 +811,8 @@ namespace Brarelor.WELVALIX
                 string carName = WebUtility.HtmlEncode(gp[i].car + (context.showCarNumbers ? " #" + gp[i].carNumber : "")).Replace(" ", "&nbsp;");
                 string carClass = WebUtility.HtmlEncode(gp[i].car.carClass).Replace(" ", "&nbsp;");
                 string lapCount = gp[i].raceLapItems.Count.ToString();
-                // The row index is treated as the finishing order: row 0 is styled as the winner,
-                // and its race time is treated as the winner's.
+                // The row index is treated as the finishing order: row 0 is styled as the first
+                // finisher, while the race winner's time is styled as the best.
                 string finishPos = (gp.competitorItems.IndexOf(gp[i]) + 1).ToString();
                 if (i == 0)
                 {
@@ -831,7 +831,7 @@ namespace Brarelor.WELVALIX
                     }
                     else
                     {
-                        if (i == 0)
+                        if (gp[i] == gp.race.winner)
                         {
                             raceTime = "<span class='summary_racetime_best'>" + Lap.TimeDoubleToString(gp[i].raceDuration) + "</span>";
                         }
@@ -847,7 +847,7 @@ namespace Brarelor.WELVALIX
                     {
                         raceTime = gp.competitorItems[i].FinishStatusString.Replace(" ", "&nbsp;");
                     }
-                    else if (i == 0)
+                    else if (gp[i] == gp.race.winner)
                     {
                         raceTime = "<span class='summary_racetime_best'>" + Lap.TimeDoubleToString(gp[i].raceDuration) + "</span>";
                     }
@@ -867,7 +867,7 @@ namespace Brarelor.WELVALIX
                 string raceDiff = "-";
                 if (DB.options.exportShowRaceDiff)
                 {
-                    if (i == 0)
+                    if (gp[i] == gp.race.winner)
                     {
                         // "/" marks the winner, who has no difference to himself.
                         raceDiff = "/";

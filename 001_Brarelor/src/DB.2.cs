@@ -186,7 +186,7 @@ namespace Brarelor
 			foreach (string nick in options.nicks.Split(';'))
 			{
 				if (nick.Trim() != "")
-					mainDrivers.Add(championship.GetDriverByName(nick));
+					mainDrivers.Add(championship.GetDriverByName(nick.Trim()));
 			}
 
 			mainDrivers.Sort();

@@ -189,7 +189,7 @@ namespace Brarelor
             {
                 if (nick.Trim() != "")
                 {
-                    drivers.Add(DB.championship.GetDriverByName(nick));
+                    drivers.Add(DB.championship.GetDriverByName(nick.Trim()));
                 }
             }
             Dictionary<string, List<Lap>> records = Logic.GetTrackRecords(cars, drivers, 1, RecordsGrouping.ByDriver);

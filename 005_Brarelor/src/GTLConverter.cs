@@ -50,12 +50,11 @@ namespace Brarelor
             InitializeLog();
 
             nicks = new List<string>();
-            // Blank entries are skipped, but the nicks that are kept are not trimmed. A nick
-            // written as "a; b" is stored as " b" and will not match a driver named "b".
+            // Blank entries are skipped, and the nicks that are kept are trimmed.
             foreach (string nick in pluginContext.playerNicks.Split(';'))
             {
                 if (nick.Trim() != "")
-                    nicks.Add(nick);
+                    nicks.Add(nick.Trim());
             }
 
             List<string> fileNames = pluginContext.fileNames;

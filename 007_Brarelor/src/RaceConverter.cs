@@ -51,12 +51,11 @@ namespace Brarelor
 			InitializeLog();
 
 			nicks = new List<string>();
-			// Nicks are split on ';' and blank entries are dropped. Kept entries are not trimmed,
-			// so " Bob" does not match "Bob".
+			// Nicks are split on ';' and blank entries are dropped. Kept entries are trimmed.
 			String[] nicksAsArray = context.playerNicks.Split(';');
 			foreach (String nick in nicksAsArray)
 				if (nick.Trim() != "")
-                    nicks.Add(nick);
+                    nicks.Add(nick.Trim());
 
 			championship = context.championship;
 

@@ -152,7 +152,7 @@ namespace Brarelor.WELVALIX
             foreach (var driverName in DB.options.nicks.Split(';'))
             {
                 if (driverName.Trim() != "")
-                    drivers.Add(DB.championship.GetDriverByName(driverName));
+                    drivers.Add(DB.championship.GetDriverByName(driverName.Trim()));
             }
 
             //select track records from logs

@@ -55,14 +55,13 @@ namespace Brarelor.WELVALIX
 			nicks = new List<string>();
 			//Initialize the nicknames	
 			string nicks2 = pluginContext.playerNicks;
-			// Entries that are empty or whitespace after trimming are skipped, but kept entries
-			// are stored untrimmed, so a nick written with spaces round it never equals a driver
-			// name.
+			// Entries that are empty or whitespace after trimming are skipped, and kept entries
+			// are stored trimmed.
 			foreach(string nick in nicks2.Split(';'))
 			{
 				if(nick.Trim() != "")
 				{
-					nicks.Add(nick);
+					nicks.Add(nick.Trim());
 				}
 			}
 			List<string> logFileNames = pluginContext.fileNames;

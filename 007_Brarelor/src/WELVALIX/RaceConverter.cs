@@ -101,7 +101,7 @@ namespace Brarelor.WELVALIX
 			{
 				if (str.Trim() != "")
 				{
-					nicks.Add(str);
+					nicks.Add(str.Trim());
 				}
 			}
 			championship = context.championship;

@@ -417,8 +417,11 @@ Race = `Race`");
 
 				}
 			}
-			// The reader is not closed on this return path.
-			if (!foundGame) return false;
+			if (!foundGame)
+			{
+				sr.Close();
+				return false;
+			}
 
 			// Get time string and translate to our data
 			gameRegex = new Regex(@"TimeString=(\d{4})/(\d{1,2})/(\d{1,2}) (\d{1,2}):(\d{1,2}):(\d{1,2})", RegexOptions.IgnoreCase);
@@ -888,7 +891,11 @@ Race = `Race`");
 
 				}
 			}
-			if (!foundGame) return false;
+			if (!foundGame)
+			{
+				sr.Close();
+				return false;
+			}
 
 			// Get time string and translate to our data
 			gameRegex = new Regex(@"TimeString=(\d{4})/(\d{1,2})/(\d{1,2}) (\d{1,2}):(\d{1,2}):(\d{1,2})", RegexOptions.IgnoreCase);

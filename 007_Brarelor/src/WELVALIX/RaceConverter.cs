@@ -127,11 +127,10 @@ namespace Brarelor.WELVALIX
 					grandPrix1 = new GrandPrix(championship);
 					grandPrix1.qualification = new Qualification(grandPrix1);
 					if (!ParseRaceFile(sortedFileNames[fileCounter],
-					              grandPrix1, false))
+					              grandPrix1, true))
 						continue;
 					// Race1 without a Qualify log uses each driver's QualTime from the race log as
-					// a one-lap qualification. Here that value is never read because readQualTime
-					// is false, so qualFastestLap stays unset unless it is set somewhere else.
+					// a one-lap qualification.
 					GenerateFakeQualification(grandPrix1);
 					if (fileCounter + 1 < sortedFileNames.Count)
 					{

@@ -458,9 +458,9 @@ namespace Brarelor.WELVALIX
 
 		private void listViewDriversList_DoubleClick(object sender, EventArgs e)
 		{
-			// Relies on the double-click having selected a row, since buttonRight_Click reads
-			// SelectedItems[0].
-			buttonRight_Click(sender, new EventArgs());
+			// Guard needed because buttonRight_Click reads SelectedItems[0].
+			if (listView.SelectedItems.Count > 0)
+				buttonRight_Click(sender, new EventArgs());
 		}
 	}
 }

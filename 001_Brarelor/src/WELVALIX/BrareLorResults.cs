@@ -155,7 +155,7 @@ namespace Brarelor.WELVALIX {
         if (!competitor.didFinish) {
           raceTime = competitor.FinishStatusString;
         } else {
-          if (n == 0) {
+          if (competitor == grandPrix.race.winner) {
             raceTime = Lap.TimeDoubleToString(competitor.raceDuration);
           } else {
             // A finisher with the full lap count shows the gap to the winner. Otherwise it shows

@@ -46,8 +46,11 @@ namespace Brarelor
             {
                 if (!this.InformationIsAvailable)
                     return false;
-                // Newer means the downloaded version string sorts after the local one in string
-                // comparison.
+                // Versions that parse as dotted numbers are compared part by part, so "1.10" sorts
+                // after "1.9"; any other form falls back to a string comparison.
+                System.Version remote, local;
+                if (System.Version.TryParse(this.Version, out remote) && System.Version.TryParse(Properties.Settings.Default.Version, out local))
+                    return remote > local;
                 return 0 < this.Version.CompareTo(Properties.Settings.Default.Version);
             }
         }

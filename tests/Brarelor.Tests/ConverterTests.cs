@@ -16,13 +16,15 @@ namespace Brarelor.Tests
 	/// </summary>
 	public class ConverterTests
 	{
-		[Fact]
-		public void GtLegendsRaceTakesItsQualifying()
+		[Theory]
+		[InlineData(5)]
+		[InlineData(6)]
+		public void GtLegendsRaceTakesItsQualifying(int raceMode)
 		{
 			string dir = TestApp.TempDir();
-			string qual = Write(dir, "2008_04_12_16_00_00_Qualify1.txt", SimBinLog("GT Legends", "2008/04/12 16:00:00", 5, "Monza",
+			string qual = Write(dir, "2008_04_12_16_00_00_Qualify1.txt", SimBinLog("GT Legends", "2008/04/12 16:00:00", raceMode, "Monza",
 				Slot("Alice", "GT40", "", "1:46.000", "1:45.250"), Slot("Bob", "Cobra", "", "1:47.000")));
-			string race = Write(dir, "2008_04_12_16_21_50_Race.txt", SimBinLog("GT Legends", "2008/04/12 16:21:50", 5, "Monza",
+			string race = Write(dir, "2008_04_12_16_21_50_Race.txt", SimBinLog("GT Legends", "2008/04/12 16:21:50", raceMode, "Monza",
 				Slot("Bob", "Cobra", "0:03:35.000", "1:47.000", "1:48.000"), Slot("Alice", "GT40", "0:03:31.500", "1:46.000", "1:45.500")));
 
 			GrandPrix gp = Assert.Single(Convert("GTLConverter", race, qual));
@@ -78,6 +80,17 @@ namespace Brarelor.Tests
 			Assert.Equal("Bob", gps[1].qualification.positions[0].driver.name);
 		}
 
+		[Fact]
+		public void RaceRace1AloneTakesItsQualTimeAsQualifying()
+		{
+			string race1 = Write(TestApp.TempDir(), "2008_05_01_20_15_00_Race1.txt", SimBinLog("RACE 07", "2008/05/01 20:15:00", 3, "Anderstorp",
+				Slot("Alice", "320si", "0:03:04.000", "1:32.000", "1:32.000") + "QualTime=1:31.750\n"));
+
+			GrandPrix gp = Assert.Single(Convert("RaceConverter", race1));
+
+			Assert.Equal(new[] { 91.75 }, Times(gp[0].qualLapItems));
+		}
+
 		[Theory]
 		[InlineData("rFactor2", "rFactorXML", "sq.xml", "sr.xml", "rFactor")]
 		[InlineData("ARCA", "ARCAXML", "q1.xml", "r1.xml", "ARCA")]
@@ -91,6 +104,18 @@ namespace Brarelor.Tests
 			Assert.Equal(new[] { 90.5 }, Times(gp[0].qualLapItems));
 			Assert.Equal(new[] { 92.0, 91.0 }, Times(gp[0].raceLapItems));
 			Assert.Equal(FinishStatus.DNF, gp[1].FinishStatus);
+		}
+
+		[Fact]
+		public void RFactorStandingStartLapsStartFromTheCarsOwnStart()
+		{
+			string race = Write(TestApp.TempDir(), "mills_sr.xml", RFactorXml("rFactorXML", "Race",
+				XmlDriver("Alice", "<GridPos>1</GridPos><Laps>2</Laps><Lap et=\"30.0\">92.0</Lap><Lap et=\"122.0\">91.0</Lap><FinishTime>213.0</FinishTime>"),
+				XmlDriver("Bob", "<GridPos>2</GridPos><Laps>2</Laps><Lap et=\"30.0\">93.0</Lap><Lap et=\"123.0\">92.0</Lap><FinishTime>215.0</FinishTime>")));
+
+			GrandPrix gp = Assert.Single(Convert("rFactor2", race));
+
+			Assert.Equal(new[] { 0.0, 92.0 }, gp[0].raceLapItems.ConvertAll(lap => lap.startTime).ToArray());
 		}
 
 		[Fact]

@@ -139,10 +139,23 @@ namespace Brarelor.Tests
 					Find<TextBox>(f, "textBoxAlias").Text = "monzagp";
 					Find<Button>(f, "buttonAdd").PerformClick();
 					Find<Button>(f, "buttonLeft").PerformClick();
+					// Editing another track before Apply puts the first one back.
+					Find<TextBox>(f, "textBoxRealName").Text = "Spa";
+					Find<TextBox>(f, "textBoxAlias").Text = "spagp";
+					Find<Button>(f, "buttonAdd").PerformClick();
+					Find<Button>(f, "buttonLeft").PerformClick();
+					ListView list = Find<ListView>(f, "listView");
+					foreach (string name in new[] { "Monza", "Spa" })
+					{
+						list.FindItemWithText(name).Selected = true;
+						Find<Button>(f, "buttonRight").PerformClick();
+					}
+					Find<Button>(f, "buttonLeft").PerformClick();
 					Find<Button>(f, "buttonCancel").PerformClick();
 				}
 
 				Assert.Contains("`Monza`: `monzagp`, ", File.ReadAllText(Path.Combine(DB.rootDirectory, "Aliases", "TrackAliases.txt")));
+				Assert.Contains("`Spa`: `spagp`, ", File.ReadAllText(Path.Combine(DB.rootDirectory, "Aliases", "TrackAliases.txt")));
 				DB.championship = new Championship();
 				Assert.Equal(new[] { "monzagp" }, DB.championship.trackAliases["Monza"]);
 				// A log whose track name is an alias lands on the real track.

@@ -1,152 +1,211 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
-using ICSharpCode.SharpZipLib.Zip;
-using ICSharpCode.SharpZipLib.Core;
-namespace Brarelor {
-    internal class CareerItemData : IComparable
-    {
-         internal Track track;
-        internal Car car;
-        internal int laps;
-        internal double laptime;
-        internal int calcLaps;
-        internal double calcLaptime;
-        internal string text;
-        internal string textToAdd;
-        internal double referenceLaptime;
-        internal CareerItemFlag flag = CareerItemFlag.NormalItem;
-        #region IComparable Members
+using System.IO;
+using System.Windows.Forms;
+using System.Drawing;
+using Brarelor.WELVALIX;
 
-        /// <summary>
-        /// Orders items by track name only, so entries for different cars on the same track compare
-        /// as equal.
-        /// </summary>
-        int IComparable.CompareTo(object obj)
-        {
-            return string.Compare(track.name, (obj as CareerItemData).track.name);
-        }
+namespace Brarelor
+{
+	/// <summary>
+	/// Shared state behind the selection list boxes and combo boxes; the Fill methods rebuild the
+	/// lists from championship, so they must run after championship is loaded.
+	/// </summary>
+	public static class DB
+	{
+		// Set first: championship, filteredChampionship and options read it as they are built.
+		internal static string rootDirectory = Path.GetDirectoryName(Application.ExecutablePath);
+		internal static Championship championship = new Championship();
+		internal static Championship filteredChampionship = new Championship();
+		internal static List<TrackItem> trackList = new List<TrackItem>();
+		internal static List<CarItem> carList = new List<CarItem>();
+		internal static List<Driver> driverList = new List<Driver>();
+		internal static List<ListBox> listBoxesCars = new List<ListBox>();
+		internal static List<ListBox> listBoxesDrivers = new List<ListBox>();
+		internal static List<ListBox> listBoxesTracks = new List<ListBox>();
+		internal static List<ComboBox> comboboxesSimulators = new List<ComboBox>();
+		internal static Color[] alternateRowColors = new Color[]{Color.White, Color.WhiteSmoke};
+		internal static Options options = Options.LoadOptions();
+		internal static List<string> gamesPaths = new List<string>();
+		internal static string STRING_LapLabelCut = "Cut";
+		internal static string STRING_LapLabelPit = "Pit";
+		/// <summary>
+		/// Filled by the static constructor, so it is never null once DB is first touched.
+		/// </summary>
+		internal static List<string> lapLabels;
 
+		static DB()
+		{
+			LoadLapLabels();
+		}
 
-        #endregion
-    }
-    internal class CareerEntry {
-        internal Track track;
-        internal Car car;
-        internal double time;
-        internal int lapCount;
-    }
-    internal class CareerFile {
-        private List<CareerEntry> entries;
+		/// <summary>
+		/// Reads LapLabels.txt relative to the current directory, not rootDirectory. Blank lines
+		/// and lines starting with '#' are skipped, a line holding {pit} or {cut} replaces that
+		/// default label, and every other line becomes a lap label. A missing file leaves an empty
+		/// list and the defaults.
+		/// </summary>
+		internal static void LoadLapLabels()
+		{
+			lapLabels = new List<string>();
+			if (File.Exists("LapLabels.txt"))
+			{
+				using (StreamReader sr = new StreamReader("LapLabels.txt"))
+				{
+					// Splitting on '\n' alone leaves a trailing '\r' on Windows line endings; the
+					// Trim below removes it.
+					string[] lines = sr.ReadToEnd().Split('\n');
+					foreach (string line in lines)
+					{
+						string l = line.Trim();
+						if (l.Length == 0 || l.StartsWith("#"))
+							continue;
 
-        internal CareerFile(string careerFileContent) {
-            entries = new List<CareerEntry>();
-            ParseCareerData(careerFileContent);
-        }
+						if (l.Contains("{pit}"))
+							STRING_LapLabelPit = l.Replace("{pit}", "").Trim();
+						else if (l.Contains("{cut}"))
+							STRING_LapLabelCut = l.Replace("{cut}", "").Trim();
+						else
+							lapLabels.Add(l);
+					}
+				}
+			}
+		}
 
-        private void ParseCareerData(string careerFileContent) {
-            // Split up the personaldata file on each line starting with [PLAYERTRACKSTAT] into one section per track
-            string content = careerFileContent;
-            // Splitting on the marker means sections[0] is whatever precedes the first marker, so
-            // the loop starts at 1. A file with no marker yields no entries.
-            string[] sections = content.Split(new string[] { "[PLAYERTRACKSTAT]" }, StringSplitOptions.RemoveEmptyEntries);
-            // And process each section
-            for (int s = 1; s < sections.Length; s++ ) {
-                CareerEntry entry = ParseCareerSection(sections[s]);
-                if (entry != null) entries.Add(entry);
-            }
-        }
+		internal static void FillLists()
+		{
+			FillCarLists();
+			FillDriverLists();
+			FillTrackLists();
+			FillSimulatorLists();
+		}
 
-        /// <summary>
-        /// Returns null when the lap count or best lap time is missing or unparsable, and the
-        /// caller drops that section. An unknown track is added to the repository before those
-        /// checks, so it stays added even if the section is skipped.
-        /// </summary>
-        private CareerEntry ParseCareerSection(string section) {
-            CareerEntry careerEntry = new CareerEntry();
+		private static void FillSimulatorLists()
+		{
+			foreach (ComboBox cb in comboboxesSimulators)
+			{
+				cb.Items.Clear();
+				List<string> games = new List<string>();
+				// The empty first entry lets a combo box select no particular simulator.
+				games.Add("");
 
-            // Extract track name and check if we actually have this track in the repository
-            string trackName = ExtractValue("TrackName", section);
-            careerEntry.track = TrackRepository.GetTrackByShortName(trackName);
-            if (careerEntry.track == null) {
-                // Add a track to the repository if it isn't there
-                careerEntry.track = TrackRepository.AddNewTrack(trackName, -1.0);
-            }
+				foreach (GrandPrix gp in championship.grandPrixItems)
+				{
+					if (!games.Contains(gp.game))
+						games.Add(gp.game);
+				}
+				games.Sort();
+				cb.Items.AddRange(games.ToArray());
+			}
 
-            // Also check if we have this car
-            string carName = ExtractValue("CarDescription", section);
-            // The car name is matched with an underscore in place of the space for this one car
-            // only.
-            if (carName.ToUpper() == "CHEVROLET CORVETTE") carName = "CHEVROLET_CORVETTE";
-            careerEntry.car = DB.championship.GetCarByName(carName, carName, "");
+		}
 
-            // Set the number of laps (section is skipped if absent)
-            string lapCount = ExtractValue("TotalNumLaps", section);
-            int lapCountResult;
-            if (int.TryParse(lapCount, out lapCountResult)) {
-                careerEntry.lapCount = lapCountResult;
-            } else {
-                return null;
-            }
+		private static void FillCarLists()
+		{
+			carList.Clear();
+			// The first entry averages over every car; with no cars it is built empty instead.
+			CarItem anyCar = championship.carItems.Count > 0 ? new CarItem(championship.carItems) : new CarItem();
+			anyCar.title = "Any car/class";
+			carList.Add(anyCar);
+			Dictionary<string, List<Car>> classes = new Dictionary<string, List<Car>>();
+			for (int i = 0; i < championship.carItems.Count; i++)
+			{
+				if (!classes.ContainsKey(championship.carItems[i].carClass))
+				{
+					List<Car> classList = new List<Car>();
+					classList.Add(championship.carItems[i]);
+					classes.Add(championship.carItems[i].carClass, classList);
+				}
+				else
+					classes[championship.carItems[i].carClass].Add(championship.carItems[i]);
+			}
 
-            // Set the laptime (section is skipped if absent)
-            string time = ExtractValue("BestLapTime", section).Replace(".", CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator);
+			// Classes are listed alphabetically, each as an averaged class entry followed by its
+			// own cars, sorted.
+			List<string> keys = new List<string>(classes.Keys);
+			keys.Sort();
 
-            double timeResult = 0.0;
-            if (double.TryParse(time, out timeResult)) {
-                careerEntry.time = timeResult;
-            } else {
-                return null;
-            }
+			for (int j = 0; j < keys.Count; j++)
+			{
+				List<Car> carsInClass = classes[keys[j]];
+				carsInClass.Sort();
+				CarItem avgCar = new CarItem(carsInClass);
+				avgCar.title = keys[j];
+				// An empty class key still gets a visible title.
+				if (avgCar.title == "")
+					avgCar.title = "Unknown class";
 
-            return careerEntry;
-        }
-        
-        private string ExtractValue(string parameter, string section) {
-            // The lazy-free .* also captures trailing spaces, so values keep trailing whitespace.
-            // With Multiline, the first matching line in the section wins.
-            System.Text.RegularExpressions.Regex rx = new System.Text.RegularExpressions.Regex("^\\s*" + parameter + "\\s*=\\s*(?<value>.*)\\s*$", System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.Multiline);
-            // Carriage returns are removed so that $ matches at each line end in CRLF text.
-            System.Text.RegularExpressions.Match rxMatch = rx.Match(section.Replace("\r", ""));
-            if (rxMatch.Success) {
-                return rxMatch.Result("${value}");
-            }
+				carList.Add(avgCar);
+				for (int k = 0; k < carsInClass.Count; k++)
+				{
+					carList.Add(new CarItem(carsInClass[k]));
+				}
+			}
 
-            return "";
-        }
+			foreach (ListBox lb in listBoxesCars)
+			{
+				lb.Items.Clear();
+				lb.Items.AddRange(carList.ToArray());
+			}
+		}
 
-        internal CareerEntry this[Track track, Car car] {
-            get {
-                foreach (CareerEntry entry in entries) {
-                    if (entry.track == track && entry.car == car) return entry;
-                }
-                return null;
-            }
-        }
+		private static void FillTrackLists()
+		{
+			trackList.Clear();
+			TrackItem anyTrack = championship.trackItems.Count > 0 ? new TrackItem(championship.trackItems) : new TrackItem();
+			anyTrack.title = "Any track";
+			trackList.Add(anyTrack);
+			// Tracks sharing a name are merged into one entry, so several layouts or logs of the
+			// same track count as one item.
+			Dictionary<string, TrackItem> tracks = new Dictionary<string, TrackItem>();
+			foreach (Track track in championship.trackItems)
+			{
+				if (tracks.ContainsKey(track.name))
+					tracks[track.name].tracks.Add(track);
+				else
+				{
+					TrackItem newTrack = new TrackItem(track);
+					tracks.Add(track.name, newTrack);
+				}
+			}
+			trackList.AddRange(tracks.Values);
 
-        /// <summary>
-        /// Returns the first entry for the track and car without comparing times.
-        /// </summary>
-        internal CareerEntry GetFastestCarTime(Track track, Car car) {
-            foreach (CareerEntry entry in entries) {
-                if (entry.track == track & entry.car == car) return entry;
-            }
+			foreach (ListBox lb in listBoxesTracks)
+			{
+				lb.Items.Clear();
+				lb.Items.AddRange(trackList.ToArray());
+			}
+		}
 
-            return null;
-        }
+		internal static void FillDriverLists()
+		{
+			driverList.Clear();
+			List<Driver> mainDrivers = new List<Driver>();
+			// Nicks from options are separated by ';', and blank pieces are skipped. Each nick is
+			// looked up by name in the championship.
+			foreach (string nick in options.nicks.Split(';'))
+			{
+				if (nick.Trim() != "")
+					mainDrivers.Add(championship.GetDriverByName(nick.Trim()));
+			}
 
-        internal CareerEntry GetFastestClassTime(Track track, string carClass) {
-            CareerEntry fastestEntry = null;
-            foreach (CareerEntry entry in entries) {
-                // A non-short-circuit & is used, so entry.car is dereferenced even when the track
-                // does not match.
-                if (entry.track == track & entry.car.carClass == carClass) {
-                    if (fastestEntry == null) fastestEntry = entry;
-                    else if (entry.time < fastestEntry.time) fastestEntry = entry;
-                }
-            }
+			mainDrivers.Sort();
+			driverList.AddRange(mainDrivers);
+			// Order in the list is the user's own drivers, then the "any driver" entry, then every
+			// other non-bot driver.
+			driverList.Add(Driver.anyDriver);
 
-            return fastestEntry;
-        }
-    }
+			foreach (Driver driver in championship.driverItems)
+			{
+				if (driver.humanity != Humanity.Bot && !mainDrivers.Contains(driver))
+					driverList.Add(driver);
+			}
+
+			for (int i = 0; i < listBoxesDrivers.Count; i++)
+			{
+				listBoxesDrivers[i].Items.Clear();
+				listBoxesDrivers[i].Items.AddRange(driverList.ToArray());
+			}
+		}
+	}
 }

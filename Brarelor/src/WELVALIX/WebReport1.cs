@@ -57,8 +57,11 @@ namespace Brarelor.WELVALIX
             if ((context.pages & ExportReportPage.RaceLaptimesTable) != 0)
                 SaveFile(GenerateRacePage(), "\\g_race.htm");
 
-            // The legend image g_legend.png is saved by each of the positions, gaps and
-            // race-graph pages, since all of them link to it.
+            // The positions, gaps and race-graph pages all link to g_legend.png, so it is saved
+            // once when any of them is written.
+            if ((context.pages & (ExportReportPage.PositionsGraph | ExportReportPage.GapsGraph | ExportReportPage.RaceLaptimesGraph)) != 0)
+                SaveLegend();
+
             if ((context.pages & ExportReportPage.PositionsGraph) != 0)
                 SaveFile(GeneratePositionsPage(), "\\g_positions.htm");
 
@@ -524,6 +527,18 @@ namespace Brarelor.WELVALIX
             return body;
         }
 
+        /// <summary>
+        /// The legend is sized to the number of entries at context.legendWidth. It is written
+        /// as g_legend.png, which every chart page links to.
+        /// </summary>
+        private void SaveLegend()
+        {
+            Size s = new Size(context.legendWidth, context.report.GetLegendHeight(context.legendWidth));
+            Bitmap b = context.report.CreateLegendImage(s, Color.White);
+            // Through a stream: GDI+ opens a path itself, so MONO_IOMAP would not map the "\\".
+            using (Stream png = File.Create(context.folder + "\\g_legend.png")) b.Save(png, ImageFormat.Png);
+        }
+
         private string GeneratePositionsPage()
         {
             StreamReader sr = new StreamReader("Templates\\t_positions.htm");
@@ -533,12 +548,6 @@ namespace Brarelor.WELVALIX
             string body = content.Replace("<!-- PositionsPicture -->", "<img src='g_positions.png' />")
                 .Replace("<!-- LegendPicture -->", "<img src='g_legend.png' />");
 
-            // The legend is sized to the number of entries at context.legendWidth. It is written
-            // as g_legend.png, which the other chart pages also link to.
-            Size s = new Size(context.legendWidth, context.report.GetLegendHeight(context.legendWidth));
-            Bitmap b = context.report.CreateLegendImage(s, Color.White);
-            // Through a stream: GDI+ opens a path itself, so MONO_IOMAP would not map the "\\".
-            using (Stream png = File.Create(context.folder + "\\g_legend.png")) b.Save(png, ImageFormat.Png);
             Bitmap piture = context.report.CreatePositionsImage(context.positionsPictureSize, Color.White);
             using (Stream png = File.Create(context.folder + "\\g_positions.png")) piture.Save(png, ImageFormat.Png);
             return body;
@@ -552,7 +561,6 @@ namespace Brarelor.WELVALIX
             //replace legend and gaps graph tokens
             string body = content.Replace("<!-- GapsPicture -->", "<img src='g_gaps.png' />")
                 .Replace("<!-- LegendPicture -->", "<img src='g_legend.png' />");
-            using (Stream png = File.Create(context.folder + "\\g_legend.png")) context.report.CreateLegendImage(new Size(context.legendWidth, context.report.GetLegendHeight(context.legendWidth)), Color.White).Save(png, ImageFormat.Png);
             Bitmap gapsGraph = context.report.CreateGapsImage(context.gapsPictureSize,Color.White);
             using (Stream png = File.Create(context.folder + "\\g_gaps.png")) gapsGraph.Save(png, ImageFormat.Png);
             return body;
@@ -566,7 +574,6 @@ namespace Brarelor.WELVALIX
             //replace legend and race graph tokens
             string body = content.Replace("<!-- RaceGraphPicture -->", "<img src='g_racegraph.png' />")
                 .Replace("<!-- LegendPicture -->", "<img src='g_legend.png' />");
-            using (Stream png = File.Create(context.folder + "\\g_legend.png")) context.report.CreateLegendImage(new Size(context.legendWidth, context.report.GetLegendHeight(context.legendWidth)), Color.White).Save(png, ImageFormat.Png);
             Bitmap raceGraph = context.report.CreateRaceImage(context.raceLaptimesSize, Color.White);
             using (Stream png = File.Create(context.folder + "\\g_racegraph.png")) raceGraph.Save(png, ImageFormat.Png);
             return body;

@@ -223,6 +223,8 @@ namespace Brarelor.Tests
 				{
 					Assert.Equal("Race #1 Report", race2.toolStripButtonSecondRaceReport.Text);
 					Assert.DoesNotContain(race2.tabPageRRQualLaps, race2.tabControl2.TabPages.Cast<TabPage>());
+					// Bob and Alice keep their colours; Carl, new in race 2, gets one of his own.
+					Assert.Equal(new[] { 1, 0, 2 }, pair[1].competitorItems.Select(c => c.colorIndex));
 					// Its first tab is the race table, which a check box then highlights.
 					((SourceGrid.Cells.CheckBox)race2.gridDrivers[1, 0]).Checked = true;
 					Assert.Equal(Color.Blue, race2.gridRaceLaps[1, 1].View.ForeColor);
@@ -392,7 +394,8 @@ namespace Brarelor.Tests
 				ConverterTests.Write(dir, "2008_05_01_20_15_00_Race1.txt", ConverterTests.SimBinLog("RACE 07", "2008/05/01 20:15:00", 3, "Anderstorp",
 					ConverterTests.Slot("Alice", "320si", "0:03:04.000", "1:32.000", "1:32.000"), ConverterTests.Slot("Bob", "Leon", "0:03:06.000", "1:33.000", "1:33.000"))),
 				ConverterTests.Write(dir, "2008_05_01_20_45_00_Race2.txt", ConverterTests.SimBinLog("RACE 07", "2008/05/01 20:45:00", 3, "Anderstorp",
-					ConverterTests.Slot("Alice", "320si", "0:03:05.000", "1:32.500", "1:32.500"), ConverterTests.Slot("Bob", "Leon", "0:03:03.000", "1:31.500", "1:31.500"))));
+					ConverterTests.Slot("Alice", "320si", "0:03:05.000", "1:32.500", "1:32.500"), ConverterTests.Slot("Bob", "Leon", "0:03:03.000", "1:31.500", "1:31.500"),
+					ConverterTests.Slot("Carl", "Leon", "0:03:09.000", "1:34.500", "1:34.500"))));
 		}
 
 		private static string[] Row(SourceGrid.Grid grid, int row)

@@ -213,7 +213,7 @@ namespace Brarelor.WELVALIX
             {
                 // For the second race of a pair, drivers keep the colour they had in the previous
                 // race so the charts stay comparable. New drivers are marked -1 and then given
-                // indexes counting up from maxColor.
+                // indexes counting up after maxColor.
                 var maxColor = 0;
                 for (var i = 0; i < grandPrix.competitorsCount; i++)
                 {
@@ -237,7 +237,7 @@ namespace Brarelor.WELVALIX
                 foreach (Competitor c in grandPrix.competitorItems)
                 {
                     if (c.colorIndex == -1)
-                        c.colorIndex = maxColor++;
+                        c.colorIndex = ++maxColor;
                 }
             }
             FillDriversList();
@@ -1830,13 +1830,11 @@ namespace Brarelor.WELVALIX
                     continue;
                 foreach (Lap lap in competitor.raceLapItems)
                 {
-                    // Because of the else-if, a lap that lowers the minimum is never checked
-                    // against the maximum. A first lap that is also the slowest leaves max at 0.
                     if (lap.time < min)
                     {
                         min = lap.time;    
                     }
-                    else if (lap.time > max)
+                    if (lap.time > max)
                     {
                         max = lap.time;
                     }
@@ -1852,9 +1850,9 @@ namespace Brarelor.WELVALIX
             min = Math.Floor(min);
             max = Math.Ceiling(max);
             var startY = 25F;
-            // There is one bucket per whole second from min up to max - 1. If max - min is 1 or
-            // less, this gives no buckets and a non-positive divisor.
-            var maxValueRange = (int) (max - min - 1);
+            // There is one bucket per whole second from min up to max. If max equals min, this
+            // gives no buckets and a zero divisor.
+            var maxValueRange = (int) (max - min);
             var rangeDelta = (gSize.Width - 50)/(float) maxValueRange;
             var fillColor = Color.FromArgb(80, Color.Red);
             var borderColor = (Pen) (Pens.Red.Clone());

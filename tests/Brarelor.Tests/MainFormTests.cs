@@ -110,10 +110,18 @@ namespace Brarelor.Tests
 				options.storePreferencesInRegistry = false;
 				options.nicks = "Alice;Bob";
 				options.Save();
-				System.GC.SuppressFinalize(options);
 				Options loaded = Options.LoadOptions();
 				System.GC.SuppressFinalize(loaded);
 				Assert.Equal("Alice;Bob", loaded.nicks);
+				// The first instance, discarded and finalized later, does not write its stale nicks back.
+				loaded.nicks = "Carl";
+				loaded.Save();
+				options = loaded = null;
+				System.GC.Collect();
+				System.GC.WaitForPendingFinalizers();
+				loaded = Options.LoadOptions();
+				System.GC.SuppressFinalize(loaded);
+				Assert.Equal("Carl", loaded.nicks);
 			}
 			finally
 			{

@@ -449,12 +449,14 @@ namespace Brarelor.WELVALIX
 		}
 
 		/// <summary>
-		/// Settings are saved from the finalizer, so the save happens only when the garbage
-		/// collector runs it, and any MessageBox appears on the finalizer thread.
+		/// The program's own settings (DB.options) are saved from the finalizer too, so the save
+		/// happens only when the garbage collector runs it, and any MessageBox appears on the
+		/// finalizer thread. Other instances, such as one a failed load left behind, are not saved.
 		/// </summary>
 		~Options()
 		{
-			Save();
+			if (this == DB.options)
+				Save();
 		}
 
 		/// <summary>
